@@ -1,0 +1,11 @@
+namespace eSocialEmpregador.Enums
+{
+    /// <summary>
+    /// A vacation is either scheduled or already taken.
+    /// </summary>
+    public enum EnumStatusProgramacaoFerias
+    {
+        PROGRAMADA,
+        USUFRUIDA
+    }
+}

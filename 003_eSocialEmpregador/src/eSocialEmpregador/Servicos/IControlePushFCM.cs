@@ -1,0 +1,11 @@
+namespace eSocialEmpregador.Servicos
+{
+    /// <summary>
+    /// Inicializar registers for push; the second method stops it when the user asks.
+    /// </summary>
+    public interface IControlePushFCM
+    {
+        void Inicializar();
+        void DesabilitarPushAPedidoDoUsuario();
+    }
+}
