@@ -81,7 +81,7 @@ namespace ESocial.Web.Servicos.Entidades
             {
                 // Only the legal representative and the full-power proxy may save maintenance
                 // data. Other proxy profiles and the controller cannot.
-                return (this.PerfilAcessoEmpregador == EnumPerfilAcesso.RepresentanteLegal || this.PerfilAcessoEmpregador == EnumPerfilAcesso.ProcuradorComTodosPodereseControleAcesso);
+                return (this.PerfilAcessoEmpregador == EnumPerfilAcesso.RESPONS_LEGAL_PJ || this.PerfilAcessoEmpregador == EnumPerfilAcesso.ProcuradorComTodosPodereseControleAcesso);
             }
         }
 
@@ -94,9 +94,9 @@ namespace ESocial.Web.Servicos.Entidades
                 // Any one of the three certificate checks selects certificate signing. Without any
                 // of them, the site password is used.
                 if (IsCertificadoE2CpfCnpj() || IsCertificadoA3() || IsCertificadoE1())
-                    return TipoAssinaturaEventos.CERTIFICADO;
+                    return TipoAssinaturaEventos.ASSINATURA_EMPREGADOR;
                 else
-                    return TipoAssinaturaEventos.SENHASITE;
+                    return TipoAssinaturaEventos.ASSINATURA_SERVIDOR;
             }
         }
 
@@ -135,7 +135,7 @@ namespace ESocial.Web.Servicos.Entidades
         public bool EhControlador => PerfilAcessoEmpregador == EnumPerfilAcesso.Controlador;
 
         [JsonIgnore]
-        public bool EhRepresentanteLegal => PerfilAcessoEmpregador == EnumPerfilAcesso.RepresentanteLegal;
+        public bool EhRepresentanteLegal => PerfilAcessoEmpregador == EnumPerfilAcesso.RESPONS_LEGAL_PJ;
 
         [JsonIgnore]
         public DadosEmpregador EmpregadorMaster { get; set; }
@@ -158,7 +158,7 @@ namespace ESocial.Web.Servicos.Entidades
         /// person.
         /// </summary>
         [JsonIgnore]
-        public bool EhSeguradoEspecial => TipoInscricao == TipoInscricao.CPF;
+        public bool EhSeguradoEspecial => TipoInscricao == TipoInscricao.Cpf;
         /// <summary>
         /// Serialized, unlike most flags here.
         /// </summary>
@@ -190,7 +190,7 @@ namespace ESocial.Web.Servicos.Entidades
             {
                 // "Atos" only for a public body registered by CNPJ. A public body flagged under
                 // CPF still gets "WEB".
-                if (TipoInscricao == TipoInscricao.CNPJ && EhOrgaoPublico)
+                if (TipoInscricao == TipoInscricao.Cnpj && EhOrgaoPublico)
                     return "Atos";
                 else
                     return "WEB";

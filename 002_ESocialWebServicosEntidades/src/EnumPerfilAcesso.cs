@@ -11,6 +11,11 @@ namespace ESocial.Web.Servicos.Entidades
         RESPONS_LEGAL_PJ = 4,
         SUCESSORA_PJ = 5,
         SUPER_USUARIO = 6,
-        ATENDENTE = 7
+        ATENDENTE = 7,
+        ProcuradorComTodosPodereseControleAcesso = 8,
+        Controlador = 9,
+        ProcuradorSomenteAcessoP = 10,
+        ProcuradorSomenteAcessoG = 11,
+        ProcuradorSomenteAcessoPG = 12
     }
 }

@@ -11,6 +11,8 @@ namespace ESocial.Web.Servicos.Entidades
        EMPREGADOR_MEI = 4,
        EMPREGADOR_SIMPLES_NACIONAL = 5,
        EMPREGADOR_SIMPLES_NACIONAL_MEI = 6,
-       EMPREGADOR_SEGURADO_ESPECIAL = 7
+       EMPREGADOR_SEGURADO_ESPECIAL = 7,
+       MicroEmpresa = 8,
+       EmpresaPequenoPorte = 9
     }
 }
