@@ -1,0 +1,1 @@
+namespace ManipulandoXML { public class ItemErroMock { } }
