@@ -5,8 +5,14 @@ using Prism;
 using Prism.DryIoc;
 using Prism.Ioc;
 using Prism.Navigation;
+using eSocialEmpregador.ArmazenamentoLocal;
+using eSocialEmpregador.DadosLocais;
+using eSocialEmpregador.Servicos;
+using eSocialEmpregador.Utils;
 using eSocialEmpregador.ViewModels;
 using eSocialEmpregador.Views;
+using eSocialeEmpregador.MockServicos;
+using eSocialeEmpregador.Servicos;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Microsoft.AspNetCore.WebUtilities;
@@ -63,6 +69,49 @@ namespace eSocial
                 }
 
             }
+        }
+
+        /// <summary>
+        /// Pages are registered under their class names. IControlePushFCM comes from the
+        /// platform's initializer.
+        /// </summary>
+        protected override void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            containerRegistry.RegisterForNavigation<ESocialNavigationPage, ESocialNavigationPageViewModel>();
+            containerRegistry.RegisterForNavigation<MenuPage, MenuPageViewModel>();
+            containerRegistry.RegisterForNavigation<TelaLogin, TelaLoginViewModel>();
+            containerRegistry.RegisterForNavigation<TelaWebViewGovbr, TelaWebViewGovbrViewModel>();
+            containerRegistry.RegisterForNavigation<TelaFolhaInicial, TelaFolhaInicialViewModel>();
+            containerRegistry.RegisterForNavigation<TelaSelecionarFolhaDezembro, TelaSelecionarFolhaDezembroViewModel>();
+            containerRegistry.RegisterForNavigation<TelaFolhaPagamento, TelaFolhaPagamentoViewModel>();
+            containerRegistry.RegisterForNavigation<TelaPrincipal, TelaPrincipalViewModel>();
+            containerRegistry.RegisterForNavigation<TelaEdicaoRubricas, TelaEdicaoRubricasViewModel>();
+            containerRegistry.RegisterForNavigation<TelaValoresPagos, TelaValoresPagosViewModel>();
+            containerRegistry.RegisterForNavigation<TelaFolhaMesesAnteriores, TelaFolhaMesesAnterioresViewModel>();
+            containerRegistry.RegisterForNavigation<TelaReajustarSalario, TelaReajustarSalarioViewModel>();
+            containerRegistry.RegisterForNavigation<TelaDadosContratuais, TelaDadosContratuaisViewModel>();
+            containerRegistry.RegisterForNavigation<TelaFeriasInicial, TelaFeriasInicialViewModel>();
+            containerRegistry.RegisterForNavigation<TelaListaTrabalhadoresFerias, TelaListaTrabalhadoresFeriasViewModel>();
+            containerRegistry.RegisterForNavigation<TelaListaProgramacoesFerias, TelaListaProgramacoesFeriasViewModel>();
+            containerRegistry.RegisterForNavigation<TelaProgramarFerias, TelaProgramarFeriasViewModel>();
+            containerRegistry.RegisterForNavigation<TelaInformeRendimentos, TelaInformeRendimentosViewModel>();
+            containerRegistry.RegisterForNavigation<TelaWebViewGenerica, TelaWebViewGenericaViewModel>();
+            containerRegistry.RegisterForNavigation<VisualizarPDF, VisualizarPDFViewModel>();
+            containerRegistry.RegisterForNavigation<TelaSobre, TelaSobreViewModel>();
+
+            containerRegistry.RegisterSingleton<IDadosSessao, DadosSessao>();
+            containerRegistry.RegisterSingleton<IDadosSettings, DadosSettings>();
+            containerRegistry.RegisterSingleton<IDadosSeguros, DadosSeguros>();
+            containerRegistry.RegisterSingleton<IDadosArquivos, DadosArquivos>();
+            containerRegistry.RegisterSingleton<INomesRubricasReduzidos, NomesRubricasReduzidos>();
+            containerRegistry.RegisterSingleton<ITelemetria, ServicoTelemetria>();
+            containerRegistry.RegisterSingleton<ControleDadosMock>();
+
+            // The preference is read once, at start.
+            if (new DadosSettings().IsMockLigado())
+                containerRegistry.RegisterSingleton<IServicosEsocial, ServicosEsocialMock>();
+            else
+                containerRegistry.RegisterSingleton<IServicosEsocial, ServicosEsocial>();
         }
 
         protected override async void OnInitialized()

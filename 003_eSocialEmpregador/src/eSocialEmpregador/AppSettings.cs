@@ -11,9 +11,14 @@ namespace eSocialEmpregador
 
 		/// <summary>
 		/// Must match one of the names tested in ObtemUrlBase. Any other value falls through to the
-		/// emulator-local addresses and the "INDEF_" prefix.
+		/// emulator-local addresses and the "INDEF_" prefix. Read from ESOCIAL_AMBIENTE.
 		/// </summary>
-		public const string AMBIENTE_APP = "PRODUCAO";
+		public static readonly string AMBIENTE_APP = System.Environment.GetEnvironmentVariable("ESOCIAL_AMBIENTE") ?? "PRODUCAO";
+
+		/// <summary>
+		/// Read from ESOCIAL_URL_LOCAL. Declared before the endpoints, whose initializers use it.
+		/// </summary>
+		public static readonly string LOCAL_URL_BASE = System.Environment.GetEnvironmentVariable("ESOCIAL_URL_LOCAL") ?? @"http://10.0.2.2:56202";
 
 		public const string DEEPLINK_SCHEME = "esocial";
 
@@ -134,8 +139,6 @@ namespace eSocialEmpregador
 
 		public const string PRO_LOGIN_WEB = @"https://login.esocial.gov.br/login.aspx";
 
-		public const string LOCAL_URL_BASE = @"http://10.0.2.2:56202";
-
 		public const string DEV_URL_BASE = @"https://10.139.69.215";
 
 		public const string HOM_URL_BASE = @"https://www.hom.esocial.gov.br";
@@ -160,7 +163,7 @@ namespace eSocialEmpregador
 			if (AMBIENTE_APP.Equals("PRODUCAO"))
 			{
 				// Runs on every call, not once. The value written stays the same because
-				// AMBIENTE_APP is a constant.
+				// AMBIENTE_APP does not change.
 				Constantes.ConstantesSistema.PREFIXO_AMBIENTE = "PROD_";
 
 				if (tipo == EnumTipoUrl.Autenticacao)
@@ -264,11 +267,11 @@ namespace eSocialEmpregador
 
 				if (tipo == EnumTipoUrl.Autenticacao)
 				{
-					return @"http://10.0.2.2:56202/login";
+					return LOCAL_URL_BASE + "/login";
 				}
 				else if (tipo == EnumTipoUrl.Servicos)
 				{
-					return @"http://10.0.2.2:56202/servico";
+					return LOCAL_URL_BASE + "/servico";
 				}
 				else
 				{

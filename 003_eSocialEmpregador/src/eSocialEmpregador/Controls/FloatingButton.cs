@@ -1,4 +1,3 @@
-using eSocialEmpregador.Styles;
 using Prism;
 using System;
 using Xamarin.Forms;

@@ -1,4 +1,3 @@
-using eSocialEmpregador.Styles;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -102,8 +102,8 @@ namespace eSocialEmpregador.ViewModels
 
             this.ListaMenuItem.Add(new ItemMenu { Titulo = "INFORME DE RENDIMENTOS", Icone = "\uf0d6", Tipo = 1, NavigationPage = $"{NavigationPages.ESocialNavigationPage}/{NavigationPages.TelaInformeRendimentos}" });
          
-            this.ListaMenuItem.Add(new ItemMenu { Titulo = "PERGUNTAS FREQUENTES", Tipo = 2, Icone = "\uf059", Url = $"{AppSettings.GovbrUrlBase}{AppSettings.GovbrUrlCaminhoBasePerguntasFrequentes}" });
-            this.ListaMenuItem.Add(new ItemMenu { Titulo = "ACESSO AO MANUAL", Tipo = 2, Icone = "\uf02d", Url = $"{AppSettings.GovbrUrlBase}{AppSettings.GovbrUrlCaminhoBaseManual}" });
+            this.ListaMenuItem.Add(new ItemMenu { Titulo = "PERGUNTAS FREQUENTES", Tipo = 2, Icone = "\uf059", Url = $"{AppSettings.URL_SITE_ESOCIAL_BASE}{AppSettings.URL_SERVICOS_PERGUNTAS_FREQUENTES}" });
+            this.ListaMenuItem.Add(new ItemMenu { Titulo = "ACESSO AO MANUAL", Tipo = 2, Icone = "\uf02d", Url = $"{AppSettings.URL_SITE_ESOCIAL_BASE}{AppSettings.URL_SERVICOS_MANUAL}" });
             this.ListaMenuItem.Add(new ItemMenu { Titulo = "SOBRE", Tipo = 1, Icone = "\uf05a", NavigationPage = $"{NavigationPages.ESocialNavigationPage}/{NavigationPages.TelaSobre}" });
             // Absolute root path so logout replaces the whole navigation stack with the login
             // screen.

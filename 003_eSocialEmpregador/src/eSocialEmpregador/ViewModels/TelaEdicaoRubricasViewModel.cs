@@ -15,7 +15,6 @@ using eSocialEmpregador.Telemetria;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using System.Reflection;
-using ESocial.Web.Servicos.Entidades.DTO;
 
 namespace eSocialEmpregador.ViewModels
 {

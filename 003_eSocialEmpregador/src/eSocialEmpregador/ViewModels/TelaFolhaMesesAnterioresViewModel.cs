@@ -294,7 +294,7 @@ namespace eSocialEmpregador.ViewModels
                 if (folhaRetorno.SubCodigo.Equals(1))
                 {
                     folhaRetorno.FiltroCompetencias.Competencia = folha.Competencia;
-                    folhaRetorno.FiltroCompetencias.SituacaoFolha = EnumSituacaoFolha.TODOS;
+                    folhaRetorno.FiltroCompetencias.SituacaoFolha = EnumSituacaoFolha.Todas;
                 }
                 // The details screen reads the payroll from the session, so it must be saved
                 // before navigating.

@@ -587,7 +587,7 @@ namespace eSocialEmpregador.ViewModels
 
                 bool resposta;
 
-                if (_dadosSessao.ObterFolhaPagamentoCorrente().FiltroCompetencias.SituacaoFolha != EnumSituacaoFolha.OK)
+                if (_dadosSessao.ObterFolhaPagamentoCorrente().FiltroCompetencias.SituacaoFolha != EnumSituacaoFolha.Encerrado)
                 {
                     resposta = await _pageDialogService.DisplayAlertAsync("eSocial Doméstico", "Deseja realmente encerrar a folha?", "Confirmar", "Cancelar");
                 }
@@ -610,7 +610,7 @@ namespace eSocialEmpregador.ViewModels
                         // closing. This comes before the slip handling, so the state stays closed
                         // even if saving the PDF fails later.
                         FolhaPagamento folha = _dadosSessao.ObterFolhaPagamentoCorrente();
-                        folha.FiltroCompetencias.SituacaoFolha = EnumSituacaoFolha.OK;
+                        folha.FiltroCompetencias.SituacaoFolha = EnumSituacaoFolha.Encerrado;
                         _dadosSessao.SalvarFolhaCorrente(folha);
 
                         // When a slip is returned, this branch always ends the method. The
@@ -723,7 +723,7 @@ namespace eSocialEmpregador.ViewModels
                     if (reaberturaFolha != null)
                     {
                         FolhaPagamento folha = _dadosSessao.ObterFolhaPagamentoCorrente();
-                        folha.FiltroCompetencias.SituacaoFolha = EnumSituacaoFolha.AguardandoAutorizacao;
+                        folha.FiltroCompetencias.SituacaoFolha = EnumSituacaoFolha.Reaberto;
                         _dadosSessao.SalvarFolhaCorrente(folha);
 
                         await CarregaFolhaAsync();

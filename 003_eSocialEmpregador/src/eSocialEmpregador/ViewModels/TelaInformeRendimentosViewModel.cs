@@ -1,13 +1,11 @@
 using ESocial.Web.Servicos.Entidades;
 using ESocial.Web.Servicos.Entidades.DadosTrabalhador;
-using ESocial.Web.Servicos.Entidades.Diarista;
-using ESocial.Web.Servicos.Entidades.Enum;
+using InformacoesTrabalhador = ESocial.Web.Servicos.Entidades.DadosTrabalhador.InformacoesTrabalhador;
 using ESocial.Web.Servicos.Entidades.Result;
 using eSocialEmpregador.Command;
 using eSocialEmpregador.DadosLocais;
 using eSocialEmpregador.Entidades;
 using eSocialEmpregador.Helpers;
-using eSocialEmpregador.Resources;
 using eSocialEmpregador.Servicos;
 using eSocialEmpregador.Telemetria;
 using eSocialeEmpregador.Servicos;

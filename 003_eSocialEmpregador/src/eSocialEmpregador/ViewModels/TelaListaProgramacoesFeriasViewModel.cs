@@ -1,12 +1,9 @@
-using ESocial.Web.Servicos.Entidades.Enum.Ferias;
 using ESocial.Web.Servicos.Entidades.Ferias;
 using ESocial.Web.Servicos.Entidades.Result;
-using eSocialEmpregador.Business;
 using eSocialEmpregador.Command;
 using eSocialEmpregador.DadosLocais;
 using eSocialEmpregador.Entidades;
 using eSocialEmpregador.Helpers;
-using eSocialEmpregador.Resources;
 using eSocialEmpregador.Servicos;
 using eSocialEmpregador.Telemetria;
 using eSocialeEmpregador.Servicos;

@@ -1,12 +1,7 @@
-using ESocial.Web.Servicos.Entidades.Diarista;
-using ESocial.Web.Servicos.Entidades.Enum;
 using ESocial.Web.Servicos.Entidades.Ferias;
-using ESocial.Web.Servicos.Entidades.Folha.Funcionario;
 using ESocial.Web.Servicos.Entidades.Result;
-using eSocialEmpregador.Business;
 using eSocialEmpregador.Command;
 using eSocialEmpregador.DadosLocais;
-using eSocialEmpregador.Resources;
 using eSocialEmpregador.Servicos;
 using eSocialEmpregador.Telemetria;
 using eSocialeEmpregador.Servicos;

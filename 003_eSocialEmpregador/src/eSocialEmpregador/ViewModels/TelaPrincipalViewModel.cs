@@ -11,6 +11,7 @@ using eSocialEmpregador.Telemetria;
 using eSocialEmpregador.Utils;
 using eSocialeEmpregador.EntidadesSimplificadas;
 using ESocial.Web.Servicos.Entidades;
+using ESocial.Web.Servicos.Entidades.Result;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
@@ -157,7 +158,7 @@ namespace eSocialEmpregador.ViewModels
 			folha = _dadosSessao.ObterFolhaPagamentoCorrente();
 			// Editing is allowed unless the current sheet's transmission has finished. With no
 			// current sheet, editing is allowed.
-			retorno = folha == null || folha.FiltroCompetencias?.SituacaoFolha != ESocial.Web.Servicos.Entidades.EnumSituacaoFolha.TransmissaoConcluida;
+			retorno = folha == null || folha.FiltroCompetencias?.SituacaoFolha != ESocial.Web.Servicos.Entidades.EnumSituacaoFolha.Encerrado;
 
 			// Side effect: the edit button colour follows the result, so it is dark green when
 			// editing is allowed and light grey when it is not.

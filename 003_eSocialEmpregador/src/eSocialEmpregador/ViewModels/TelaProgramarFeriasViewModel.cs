@@ -8,7 +8,6 @@ using eSocialeEmpregador.Servicos;
 using eSocialEmpregador.Servicos;
 using eSocialEmpregador.Views;
 using eSocialEmpregador.Entidades;
-using eSocialEmpregador.PopupPages;
 using ESocial.Web.Servicos.Entidades.Result;
 using System.Reflection;
 using Prism.Services;
@@ -16,7 +15,6 @@ using eSocialEmpregador.DadosLocais;
 using ESocial.Web.Servicos.Entidades;
 using eSocialEmpregador.Command;
 using ESocial.Web.Servicos.Entidades.Ferias;
-using eSocialEmpregador.PopupPages.Ferias;
 using Xamarin.Essentials;
 
 namespace eSocialEmpregador.ViewModels

@@ -10,7 +10,6 @@ using eSocialEmpregador.Servicos;
 using eSocialEmpregador.DadosLocais;
 using eSocialEmpregador.Views;
 using eSocialEmpregador.Entidades;
-using eSocialEmpregador.ViewModels.Principal;
 using eSocialEmpregador.Command;
 
 namespace eSocialEmpregador.ViewModels

@@ -1,7 +1,5 @@
 using eSocialEmpregador.Command;
 using eSocialEmpregador.DadosLocais;
-using eSocialEmpregador.eSocialEntidades;
-using eSocialEmpregador.Global;
 using eSocialEmpregador.Servicos;
 using eSocialEmpregador.Utils;
 using Prism.Navigation;

@@ -1,4 +1,3 @@
-using eSocialEmpregador.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,6 +1,7 @@
 using eSocialEmpregador.Converters;
 using Prism.Mvvm;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 
 namespace eSocialEmpregador.Views
 {
@@ -37,6 +38,23 @@ namespace eSocialEmpregador.Views
             return (T)valor;
         }
 
+        /// <summary>
+        /// Builds one list cell; the page is the template's ancestor, so the cell finds the page's
+        /// resources and, through its name scope, the page itself.
+        /// </summary>
+        private object CarregarModeloItemFolha()
+        {
+            return new ModeloItemFolha { parentValues = new object[] { this } }.LoadDataTemplate();
+        }
+
+        private sealed partial class ModeloItemFolha
+        {
+            /// <summary>
+            /// The ancestors of the cell, nearest first.
+            /// </summary>
+            internal object[] parentValues;
+        }
+
         private void InitializeComponent()
         {
             var conversorLimiteNavegacao = new LimiteNavegacaoToColorConverter();
@@ -45,6 +63,9 @@ namespace eSocialEmpregador.Views
             SetValue(ViewModelLocator.AutowireViewModelProperty, true);
             SetBinding(TitleProperty, new Binding("Title"));
             TelaFolhaPagamentoPage = this;
+            INameScope escopo = new NameScope();
+            NameScope.SetNameScope(this, escopo);
+            escopo.RegisterName("TelaFolhaPagamentoPage", this);
 
             var layoutPrincipal = new RelativeLayout
             {
@@ -60,7 +81,9 @@ namespace eSocialEmpregador.Views
             };
             RelativeLayout.SetWidthConstraint(imagemFundo, Constraint.RelativeToParent(pai => pai.Width));
             RelativeLayout.SetHeightConstraint(imagemFundo, Constraint.RelativeToParent(pai => pai.Height));
-            layoutPrincipal.Children.Add(imagemFundo);
+            // Added through Layout<View>: RelativeLayout's own Add(view) is ambiguous between its
+            // constraint overloads, and the views already carry their constraints.
+            ((Layout<View>)layoutPrincipal).Children.Add(imagemFundo);
 
             var conteudo = new StackLayout
             {
@@ -413,9 +436,9 @@ namespace eSocialEmpregador.Views
             rodape.Children.Add(gradeBotoes);
             corpo.Children.Add(rodape);
             conteudo.Children.Add(corpo);
-            layoutPrincipal.Children.Add(conteudo);
+            ((Layout<View>)layoutPrincipal).Children.Add(conteudo);
 
-            layoutPrincipal.Children.Add(new ActivityIndicatorView());
+            ((Layout<View>)layoutPrincipal).Children.Add(new ActivityIndicatorView());
 
             Content = layoutPrincipal;
         }

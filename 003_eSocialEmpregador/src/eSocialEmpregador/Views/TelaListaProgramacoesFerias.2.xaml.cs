@@ -4,14 +4,8 @@ using Xamarin.Forms.Xaml;
 
 namespace eSocialEmpregador.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TelaListaProgramacoesFerias : ContentPage
     {
-        public TelaListaProgramacoesFerias()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Reads a resource by key, looking first at the page and then at the application.
         /// </summary>
@@ -20,9 +14,14 @@ namespace eSocialEmpregador.Views
             // A key in the page's own dictionary wins over the application one; if it is missing
             // in both, the indexer of Application.Current.Resources throws, and a value of another
             // type makes the cast throw.
-            if (Resources != null && Resources.TryGetValue(chave, out var valor))
-                return (T)valor;
-            return (T)Application.Current.Resources[chave];
+            object valor;
+            if (Resources == null || !Resources.TryGetValue(chave, out valor))
+                valor = Application.Current.Resources[chave];
+            // Resources defined per platform are stored as OnPlatform<T>, which a plain cast to T
+            // rejects. Its implicit conversion instead picks the value for the running platform.
+            if (valor is OnPlatform<T> valorPorPlataforma)
+                return valorPorPlataforma;
+            return (T)valor;
         }
 
         /// <summary>

@@ -2,11 +2,9 @@ using Prism;
 using Prism.Ioc;
 using Prism.Mvvm;
 using eSocialEmpregador.ViewModels;
-using eSocialEmpregador.Vies;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System;
-using eSocialEmpregador.Utilities.Interfaces;
 using Xamarin.Essentials;
 using Plugin.Share.Abstractions;
 using Plugin.Share;
@@ -20,7 +18,13 @@ namespace eSocialEmpregador.Views
         /// Holds no reference here; the view model is attached by Prism's ViewModelLocator
         /// autowiring, so bindings resolve against that instance, not this field.
         /// </summary>
-        TelaListaProgramacoesFeriasVieModel telaListaProgramacoesFeriasVieModel;
+        TelaListaProgramacoesFeriasViewModel telaListaProgramacoesFeriasVieModel;
+        private TelaListaProgramacoesFerias TelaListaProgramacoesFeriasPage;
+        private Label lblMesFolha;
+        private Label lblProgramarFerias;
+        private Label lblFeriasProgramadas;
+        private ListView lvFolha;
+
         public TelaListaProgramacoesFerias()
         {
             InitializeComponent();
@@ -217,7 +221,7 @@ namespace eSocialEmpregador.Views
                 BackgroundColor = Color.Transparent,
                 SelectionMode = ListViewSelectionMode.None,
                 Header = cabecalhoLista,
-                ItemTemplate = new DataTemplate(CriarCelulaPeriodoFerias)
+                ItemTemplate = new DataTemplate(CriarCelulaProgramacaoFerias)
             };
             lvFolha.SetBinding(ListView.ItemsSourceProperty, "ListaPeriodoFerias");
 
@@ -249,16 +253,11 @@ namespace eSocialEmpregador.Views
                 widthConstraint: Constraint.RelativeToParent(pai => pai.Width),
                 heightConstraint: Constraint.RelativeToParent(pai => pai.Height));
 
-            layoutRaiz.Children.Add(new ActivityIndicatorView());
+            // Added through Layout<View>: RelativeLayout's own Add(view) is ambiguous between its
+            // constraint overloads, and the view already carries its constraints.
+            ((Layout<View>)layoutRaiz).Children.Add(new ActivityIndicatorView());
 
             Content = layoutRaiz;
-        }
-
-        private static T Recurso<T>(string chave)
-        {
-            // Throws KeyNotFoundException if the key is absent and InvalidCastException if the
-            // resource has another type, e.g. a Color stored under "Fonte14".
-            return (T)Application.Current.Resources[chave];
         }
 
         private static Span CriarSpan(string texto, double tamanho, Color cor)

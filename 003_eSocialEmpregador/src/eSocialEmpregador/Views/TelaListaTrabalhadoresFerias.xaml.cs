@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Prism.Navigation;
-using eSocialEmpregador.Resources.Strings;
 using eSocialEmpregador.ViewModels;
 
 namespace eSocialEmpregador.Views

@@ -3,6 +3,7 @@ using PanCardView;
 using PanCardView.Controls;
 using Prism.Mvvm;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 
 namespace eSocialEmpregador.Views
@@ -23,6 +24,9 @@ namespace eSocialEmpregador.Views
         private void InitializeComponent()
         {
             TelaPrincipalPage = this;
+            INameScope nameScope = new NameScope();
+            NameScope.SetNameScope(this, nameScope);
+            nameScope.RegisterName("TelaPrincipalPage", this);
             if (StyleId == null)
                 StyleId = "TelaPrincipalPage";
 
@@ -67,7 +71,7 @@ namespace eSocialEmpregador.Views
                 HorizontalOptions = LayoutOptions.FillAndExpand
             };
 
-            var carrossel = new CarouselView
+            var carrossel = new PanCardView.CarouselView
             {
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 IsCyclical = false
@@ -120,7 +124,7 @@ namespace eSocialEmpregador.Views
                 Text = "Editar",
                 AutomationId = "btnEditarFolha",
                 TextColor = Color.White,
-                FontSize = (double)Application.Current.Resources["Fonte15"],
+                FontSize = (OnPlatform<double>)Application.Current.Resources["Fonte15"],
                 BorderRadius = 10
             };
             if (btnEditarFolha.StyleId == null)
@@ -135,6 +139,23 @@ namespace eSocialEmpregador.Views
             principal.Children.Add(rodape);
 
             Content = principal;
+        }
+
+        /// <summary>
+        /// Builds one employee card; the page is the template's ancestor, so the card finds the
+        /// page's resources and, through its name scope, the page itself.
+        /// </summary>
+        private object CriarCartaoEmpregado()
+        {
+            return new bu { parentValues = new object[] { this } }.LoadDataTemplate();
+        }
+
+        private sealed partial class bu
+        {
+            /// <summary>
+            /// The ancestors of the card, nearest first.
+            /// </summary>
+            internal object[] parentValues;
         }
     }
 }

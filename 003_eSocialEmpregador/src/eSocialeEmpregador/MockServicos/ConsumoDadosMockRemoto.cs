@@ -14,7 +14,7 @@ namespace eSocialeEmpregador.MockServicos
             {
                 try
                 {
-                    client.BaseAddress = new Uri("http://100.100.100.181:5000");
+                    client.BaseAddress = new Uri(Environment.GetEnvironmentVariable("ESOCIAL_URL_MOCK") ?? "http://100.100.100.181:5000");
                     client.Timeout = TimeSpan.FromSeconds(5);
                     client.DefaultRequestHeaders.Accept.Clear();
                     client.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));

@@ -1,15 +1,13 @@
 using ESocial.Web.Servicos.Entidades;
 using ESocial.Web.Servicos.Entidades.DadosTrabalhador;
 using ESocial.Web.Servicos.Entidades.Ferias;
-using ESocial.Web.Servicos.Entidades.Pagamento;
+using InformacoesTrabalhador = ESocial.Web.Servicos.Entidades.DadosTrabalhador.InformacoesTrabalhador;
 using ESocial.Web.Servicos.Entidades.Result;
 using eSocialeEmpregador.Helpers;
 using eSocialeEmpregador.Servicos;
-using eSocialeEmpregador.Views;
 using eSocialEmpregador.ArmazenamentoLocal;
 using eSocialEmpregador.DadosLocais;
 using eSocialEmpregador.Entidades;
-using eSocialEmpregador.Excecoes;
 using eSocialEmpregador.Utils;
 using ManipulandoXML;
 using Newtonsoft.Json;

@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace eSocialEmpregador.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class TelaFeriasInicial : ContentPage
+    {
+        public TelaFeriasInicial()
+        {
+            // Only shows the busy indicator while the view model loads and navigates onwards.
+            InitializeComponent();
+        }
+    }
+}
