@@ -192,7 +192,7 @@ namespace eSocialEmpregador.ViewModels
                 // use the renewed token.
                 if (entidadeRetorno.Codigo.Equals(1))
                 {
-                    if (entidadeRetorno?.Token != null)
+                    if (entidadeRetorno.Token != null)
                         _dadosSessao.SalvarTokenAutenticacaoCorrente(entidadeRetorno.Token);
 
                     // This `<a2` test must stay ahead of the `href` test, because a two-link
@@ -249,7 +249,7 @@ namespace eSocialEmpregador.ViewModels
                 }
                 else if (entidadeRetorno.Codigo.Equals(-1))
                 {
-                    if (entidadeRetorno?.Token != null)
+                    if (entidadeRetorno.Token != null)
                         _dadosSessao.SalvarTokenAutenticacaoCorrente(entidadeRetorno.Token);
 
                     // With SubCodigo 1, code -1 counts as success and no message is shown.
@@ -313,7 +313,7 @@ namespace eSocialEmpregador.ViewModels
                     // With a token, the token is saved. Without one, the session ends and login
                     // opens. In both cases the error is then logged and the generic error dialog
                     // is still shown.
-                    if (entidadeRetorno?.Token != null)
+                    if (entidadeRetorno.Token != null)
                         _dadosSessao.SalvarTokenAutenticacaoCorrente(entidadeRetorno.Token);
                     else
                     {
