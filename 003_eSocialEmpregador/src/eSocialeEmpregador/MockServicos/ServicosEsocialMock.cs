@@ -258,7 +258,7 @@ namespace eSocialeEmpregador.MockServicos
                             }
                             if (parteParametro.NomeParametro.CompareTo("SituacaoTrabalhador") == 0)
                             {
-                                empregadoFolha.Situacao = (EnumSituacaoFolhaTrabalhador)(int.Parse(parteParametro.ValorParametro));
+                                empregadoFolha.SituacaoTrabalhador = (EnumSituacaoTrabalhador)(int.Parse(parteParametro.ValorParametro));
 
                             }
                             if (parteParametro.NomeParametro.CompareTo("IdContrato") == 0)
@@ -755,7 +755,7 @@ namespace eSocialeEmpregador.MockServicos
                             }
                             if (parteParametro.NomeParametro.CompareTo("SituacaoTrabalhador") == 0)
                             {
-                                empregadoFolha.Situacao = (EnumSituacaoFolhaTrabalhador)(int.Parse(parteParametro.ValorParametro));
+                                empregadoFolha.SituacaoTrabalhador = (EnumSituacaoTrabalhador)(int.Parse(parteParametro.ValorParametro));
 
                             }
                             if (parteParametro.NomeParametro.CompareTo("IdContrato") == 0)
@@ -1076,6 +1076,7 @@ namespace eSocialeEmpregador.MockServicos
 
                         // The parsed Codigo is replaced, so a match always reports 1.
                         retorno.Codigo = 1;
+                        retorno.Mensagem = "";
                     }
                 }
 
@@ -1206,6 +1207,7 @@ namespace eSocialeEmpregador.MockServicos
                         }
                         // A match always reports 1, overriding the parsed Codigo.
                         retorno.Codigo = 1;
+                        retorno.Mensagem = "";
                     }
                 }
 
