@@ -1253,9 +1253,8 @@ namespace eSocialeEmpregador.MockServicos
                         }
                     }
 
-                    // The enum value is passed to Equals as an object, while the value being
-                    // compared is a string.
-                    if (webView.Equals(tipoWebViewMOCK))
+                    // The enum value is compared by its name with the scenario's text.
+                    if (webView.ToString().Equals(tipoWebViewMOCK))
                     {
                         foreach (var parteParametro in ser.RetornoServicoMock.ArrayOfParametroMock)
                         {
