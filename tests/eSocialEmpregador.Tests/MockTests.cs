@@ -68,6 +68,13 @@ namespace eSocialEmpregador.Tests
         }
 
         [Fact]
+        public void AdmissionModuleOpensTheScenarioUrl()
+        {
+            EntrarNoMock();
+            Assert.Contains("web: http://127.0.0.1:56202/mock/admissao", Fazer("menu", "tap ADMITIR EMPREGADO"));
+        }
+
+        [Fact]
         public void VacationReceiptIsShownAsPdf()
         {
             EntrarNoMock();
