@@ -62,18 +62,15 @@ namespace eSocialEmpregador.Utils
         }
 
         /// <summary>
-        /// For a JSON document that arrived inside a JSON string literal: drops the backslash before
-        /// each quote and the quotes around the whole text.
+        /// For a JSON document that arrived inside a JSON string literal: decodes the literal, so the
+        /// escapes inside the document's own strings stay. Any other text is returned as it is.
         /// </summary>
         public static string RetirarBarrasAspasDuplas(string texto)
         {
-            if (string.IsNullOrEmpty(texto))
+            if (string.IsNullOrEmpty(texto) || !texto.StartsWith("\""))
                 return texto;
 
-            texto = texto.Replace("\\\"", "\"");
-            if (texto.Length > 1 && texto.StartsWith("\"") && texto.EndsWith("\""))
-                texto = texto.Substring(1, texto.Length - 2);
-            return texto;
+            return Newtonsoft.Json.JsonConvert.DeserializeObject<string>(texto);
         }
     }
 }
