@@ -67,7 +67,7 @@ namespace eSocialEmpregador.ViewModels
             _dadosSeguros = dadosSeguros;
             primeiroAcesso = true;
             // The portal page's URLs arrive through MessagingCenter. The subscription is made in
-            // the constructor and is never removed in this class.
+            // the constructor and removed in Destroy, when the page leaves the app.
             MessagingCenter.Subscribe<string>(this, "MSG_CENTER_URL_WEBVIEW", async (url) =>
             {
                 await TrataRedirecionamentoUrlWebviewAsync(url);
@@ -348,6 +348,10 @@ namespace eSocialEmpregador.ViewModels
             {
                 IsBusy = false;
             }
+        }
+        public override void Destroy()
+        {
+            MessagingCenter.Unsubscribe<string>(this, "MSG_CENTER_URL_WEBVIEW");
         }
         /// <summary>
         /// Returning false leaves back-button handling to the default behaviour.
