@@ -107,14 +107,14 @@ namespace eSocialEmpregador.Tests
         }
 
         [Fact]
-        public void AboutShowsVersionAndSystemAndBackGoesHome()
+        public void AboutShowsVersionBuildDateAndSystemAndBackGoesHome()
         {
             Entrar();
             var tela = Fazer("menu", "tap SOBRE");
             Assert.Contains("title: Sobre o eSocial", tela);
             Assert.Contains("text: Versão: " + Xamarin.Forms.DependencyService.Get<IInformacaoApp>().ObtemVersao(), tela);
             Assert.Contains("text: Sistema: Android 13", tela);
-            Assert.DoesNotContain("Alterado em", tela);   // set by the view model, not bound by TelaSobre.xaml
+            Assert.Contains("text: Alterado em : " + Xamarin.Forms.DependencyService.Get<IInformacaoApp>().ObtemDataUltimoBuild(), tela);
             Assert.Contains("page: TelaFolhaPagamento", Fazer("back"));
         }
 
