@@ -1,1 +1,9 @@
-namespace ManipulandoXML { public class ItemErroMock { } }
+namespace ManipulandoXML
+{
+    /// <summary>
+    /// Element type of RetornoServicoMock.ArrayOfItemErroMock; no member is read.
+    /// </summary>
+    public class ItemErroMock
+    {
+    }
+}

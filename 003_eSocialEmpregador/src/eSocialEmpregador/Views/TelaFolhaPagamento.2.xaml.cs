@@ -202,30 +202,15 @@ namespace eSocialEmpregador.Views
                 foreach (var pai in parentValues)
                 {
                     if (pai is VisualElement elemento && elemento.Resources != null && elemento.Resources.TryGetValue(chave, out var valor))
-                        return ValorDaPlataforma(valor);
+                        return ValorPorPlataforma.Valor(valor);
                 }
                 // Application.Current can be null, for example outside a running app, which falls
                 // through to the exception.
                 if (Application.Current != null && Application.Current.Resources != null && Application.Current.Resources.TryGetValue(chave, out var valorAplicacao))
-                    return ValorDaPlataforma(valorAplicacao);
+                    return ValorPorPlataforma.Valor(valorAplicacao);
                 // Every resource key must exist; callers cast the result directly, so a value of
                 // the wrong type also throws, as InvalidCastException.
                 throw new InvalidOperationException("Recurso não encontrado: " + chave);
-            }
-
-            /// <summary>
-            /// Resources defined per platform are stored as OnPlatform&lt;T&gt;, which the callers'
-            /// casts reject; its implicit conversion picks the value for the running platform.
-            /// </summary>
-            private static object ValorDaPlataforma(object valor)
-            {
-                if (valor is OnPlatform<Color> cor)
-                    return (Color)cor;
-                if (valor is OnPlatform<double> numero)
-                    return (double)numero;
-                if (valor is OnPlatform<string> texto)
-                    return (string)texto;
-                return valor;
             }
 
             /// <summary>

@@ -470,28 +470,13 @@ namespace eSocialEmpregador.Views
                     // Xamarin.Forms); reading Resources creates an empty dictionary on a parent
                     // that has none.
                     if (parent is VisualElement element && element.Resources.TryGetValue(key, out var value))
-                        return PlatformValue(value);
+                        return ValorPorPlataforma.Valor(value);
                 }
                 // Application.Current can be null, for example when the page is built outside a
                 // running app. In that case only the parents' resources are searched.
                 if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out var appValue))
-                    return PlatformValue(appValue);
+                    return ValorPorPlataforma.Valor(appValue);
                 throw new KeyNotFoundException("StaticResource not found for key " + key);
-            }
-
-            /// <summary>
-            /// Resources defined per platform are stored as OnPlatform&lt;T&gt;, which the callers'
-            /// casts reject; its implicit conversion picks the value for the running platform.
-            /// </summary>
-            private static object PlatformValue(object value)
-            {
-                if (value is OnPlatform<Color> color)
-                    return (Color)color;
-                if (value is OnPlatform<double> number)
-                    return (double)number;
-                if (value is OnPlatform<string> text)
-                    return (string)text;
-                return value;
             }
         }
     }
