@@ -24,7 +24,7 @@ namespace eSocialEmpregador.Tests
         }
 
         [Fact]
-        public void ReajusteConfereDataValorVazioZeroEIgualNessaOrdem()
+        public void AdjustmentChecksDateEmptyZeroAndSameSalaryInThatOrder()
         {
             Entrar();
             Fazer("menu", "tap REAJUSTAR SALÁRIO", "tap Ana Paula Ferreira");
@@ -39,7 +39,7 @@ namespace eSocialEmpregador.Tests
         }
 
         [Fact]
-        public void DataDoReajusteSoNoFormatoDiaMesAno()
+        public void AdjustmentDateOnlyAsDayMonthYear()
         {
             Assert.True(UtilData.IsDate("01/04/2025"));
             Assert.False(UtilData.IsDate("31/02/2025"));
@@ -49,7 +49,7 @@ namespace eSocialEmpregador.Tests
         }
 
         [Fact]
-        public void DiasRestantesEPrazoDoPeriodo()
+        public void RemainingDaysAndThePeriodsDeadline()
         {
             PeriodosQuaseUsados();
             Entrar();
@@ -63,7 +63,7 @@ namespace eSocialEmpregador.Tests
         }
 
         [Fact]
-        public void PrazoEConferidoAntesDoLimiteDeDias()
+        public void DeadlineIsCheckedBeforeTheDayLimit()
         {
             PeriodosQuaseUsados();
             Entrar();

@@ -19,7 +19,7 @@ namespace eSocialEmpregador.Tests
         }
 
         [Fact]
-        public void ReajustarSalarioGuardaONovoSalario()
+        public void SalaryAdjustmentStoresTheNewSalary()
         {
             Entrar();
             var tela = Fazer("menu", "tap REAJUSTAR SALÁRIO", "tap Ana Paula Ferreira");
@@ -35,7 +35,7 @@ namespace eSocialEmpregador.Tests
         }
 
         [Fact]
-        public void FeriasComUmTrabalhadorAbreAsProgramacoes()
+        public void VacationsWithOneWorkerOpenItsSchedules()
         {
             Contrato(1002).Desligamento = new Desligamento { Data = new DateTime(2025, 3, 10), ValorRescisao = 100 };
             Entrar();
@@ -49,7 +49,7 @@ namespace eSocialEmpregador.Tests
         }
 
         [Fact]
-        public void ProgramarFeriasPelaListaDeTrabalhadores()
+        public void ScheduleVacationFromTheWorkerList()
         {
             Entrar();
             var tela = Fazer("menu", "tap FÉRIAS");
@@ -68,7 +68,7 @@ namespace eSocialEmpregador.Tests
         }
 
         [Fact]
-        public void ExcluirProgramacaoDeFerias()
+        public void DeleteAVacationSchedule()
         {
             Entrar();
             var tela = Fazer("menu", "tap FÉRIAS", "tap Ana Paula Ferreira", "tap \\uf2ed");
@@ -80,7 +80,7 @@ namespace eSocialEmpregador.Tests
         }
 
         [Fact]
-        public void EmitirReciboDeFerias()
+        public void VacationReceiptIsShownAsPdf()
         {
             Entrar();
             var tela = Fazer("menu", "tap FÉRIAS", "tap Ana Paula Ferreira", "tap Emitir Recibo");
@@ -88,7 +88,7 @@ namespace eSocialEmpregador.Tests
         }
 
         [Fact]
-        public void InformeDeRendimentosPorAno()
+        public void IncomeStatementByYear()
         {
             Entrar();
             var tela = Fazer("menu", "tap INFORME DE RENDIMENTOS");
