@@ -3,7 +3,9 @@ using System.Net;
 using System.Net.Sockets;
 using eSocial.Droid;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json;
 using EstadoServidor = servidor::Servidor.Estado;
 using ServidorEsocial = servidor::Servidor.ServidorEsocial;
 
@@ -52,6 +54,24 @@ namespace eSocialEmpregador.Tests
                 tela = Telefone.Executar(comando);
             return tela;
         }
+
+        /// <summary>
+        /// Stops the server and puts in its place one that answers every request with the status and, when
+        /// given, the body (0: nothing answers).
+        /// </summary>
+        protected WebApplication TrocarServidor(int status, string corpo = null)
+        {
+            Servidor.StopAsync().GetAwaiter().GetResult();
+            if (status == 0)
+                return null;
+            var outro = WebApplication.Create(new[] { "--urls", Endereco });
+            outro.Run(c => { c.Response.StatusCode = status; return corpo == null ? Task.CompletedTask : c.Response.WriteAsync(corpo); });
+            outro.StartAsync().GetAwaiter().GetResult();
+            return outro;
+        }
+
+        /// <summary>A document as the routes that answer a JSON string literal send it.</summary>
+        protected static string Duplo(object documento) => JsonConvert.SerializeObject(JsonConvert.SerializeObject(documento));
 
         /// <summary>Starts the app and signs in with gov.br with the seeded code.</summary>
         protected string Entrar(string codigo = "govbr-codigo-1")

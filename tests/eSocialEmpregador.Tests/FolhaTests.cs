@@ -1,5 +1,6 @@
 extern alias servidor;
 using ESocial.Web.Servicos.Entidades;
+using ESocial.Web.Servicos.Entidades.Result;
 using Xunit;
 using Folha = servidor::Servidor.Folha;
 using Item = servidor::Servidor.Item;
@@ -114,6 +115,12 @@ namespace eSocialEmpregador.Tests
             Assert.Contains("page: TelaValoresPagos", tela);
             Assert.Contains("title: Folha de Março | 2025", tela);
             Assert.Contains("row 1: R$ | CP SEGURADOS – EMPREGADO DOMÉSTICO | 100,00 | CP PATRONAL – EMPREGADO DOMÉSTICO | 50,00 | JUROS  | 2,00 | MULTA  | 2,00 | Total: | R$ 154,00", tela);
+
+            // A payment sent without its breakdown shows its principal alone.
+            var semPartes = new RdocResult { Codigo = 1, Rdocs = new[] { new Rdoc { DataPagamento = "2025-04-10", ValorPrincipal = 150.00m, ListaDesmembramentos = null } },
+                ListaTotalDesmembramento = new List<Desmembramento> { new Desmembramento { Codigo = 1082 } } };
+            using var outro = TrocarServidor(200, Duplo(semPartes));
+            Assert.Contains("row 1: R$ | JUROS  | 0,00 | MULTA  | 0,00 | Total: | R$ 150,00", Fazer("back", "tap Ver pagamentos"));
         }
 
         [Fact]
@@ -164,6 +171,13 @@ namespace eSocialEmpregador.Tests
             Assert.Contains("page: TelaFolhaPagamento", tela);
             Assert.Contains("row 3: [Rita de Cássia Alves | Valor da rescisão | R$ 2.385,40 | Desligado]", tela);
             Assert.Contains("text: TOTAL RESCISÃO\ntext: R$ 2.385,40", tela);
+
+            // No earlier month at all: an empty list, with no error and nothing more to load.
+            using var outro = TrocarServidor(200, Duplo(new ListarCompetenciaResult { Codigo = 1 }));
+            tela = Fazer("menu", "tap FOLHAS-MESES ANTERIORES");
+            Assert.Contains("list: lvFolha (empty)", tela);
+            Assert.DoesNotContain("alert", tela);
+            Assert.DoesNotContain("Carregar mais", tela);
         }
     }
 }

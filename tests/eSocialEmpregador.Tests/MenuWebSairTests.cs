@@ -127,9 +127,14 @@ namespace eSocialEmpregador.Tests
             Assert.Contains("page: ContentPage (menu)", Fazer("answer Não"));
             Assert.Equal(antigo, TokenDoApp());
 
+            var sessao = DoApp<IDadosSessao>();
+            sessao.SalvarUsuarioInformado("12345678909");
+            sessao.SalvarCodigoAcessoInformado("codigo");
+            sessao.SalvarSenhaInformada("senha");
             Fazer("tap SAIR");
             Assert.Contains("phone: browser sign-in at " + AppSettings.ObtemUrlLogoutGovbr(), Fazer("answer Sim"));
             Assert.Contains("page: TelaLogin", Fazer("link appesocial://aut"));
+            Assert.Equal(new string[3], new[] { sessao.ObterUsuarioInformado(), sessao.ObterCodigoAcessoInformado(), sessao.ObterSenhaInformada() });
 
             // The app only drops its own token: the server is never told, so the old token stays good there.
             Assert.Null(TokenDoApp());

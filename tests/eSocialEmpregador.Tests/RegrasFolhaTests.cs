@@ -1,5 +1,6 @@
 extern alias servidor;
 using ESocial.Web.Servicos.Entidades;
+using ESocial.Web.Servicos.Entidades.Result;
 using eSocialEmpregador.Utils;
 using Xunit;
 using Folha = servidor::Servidor.Folha;
@@ -13,6 +14,17 @@ namespace eSocialEmpregador.Tests
 
         Folha Folha(string competencia) => Estado.Dados.Folhas.Single(f => f.Competencia == competencia);
 
+        /// <summary>February as a service may send it: Rita dismissed, and the given active workers (the list may be missing).</summary>
+        static FolhaResult Fevereiro(List<TrabalhadorFolha> ativos) => new FolhaResult
+        {
+            Codigo = 1,
+            FiltroCompetencias = new FiltroCompetencias
+            {
+                Competencia = "202502", DataCompetencia = new DateTime(2025, 2, 1), SituacaoFolha = EnumSituacaoFolha.EmEdicao, ListaTrabalhadorFolha = ativos,
+                TrabalhadoresDesligados = new List<TrabalhadorDesligadoFolhaResumida> { new TrabalhadorDesligadoFolhaResumida { IdContrato = 1003, Nome = "Rita de Cássia Alves", SalarioFinal = 100m } }
+            }
+        };
+
         /// <summary>The 13th salary ("yyyy") sits between November and December.</summary>
         [Theory]
         [InlineData("202503", "202504", "202502")]
@@ -25,6 +37,13 @@ namespace eSocialEmpregador.Tests
         {
             Assert.Equal(proxima, UtilData.ProximaCompetencia(competencia));
             Assert.Equal(anterior, UtilData.CompetenciaAnterior(competencia));
+        }
+
+        [Fact]
+        public void DateAndTimeTextKeepsItsTime()
+        {
+            Assert.Equal("05/03/2024 | 14:30", UtilData.FormataDataHoraDDMMYYYYHHMMSeparadorBarra("05/03/2024 14:30:15"));
+            Assert.Equal("05/03/2024 | 00:00", UtilData.FormataDataHoraDDMMYYYYHHMMSeparadorBarra("05/03/2024"));
         }
 
         [Fact]
@@ -96,6 +115,31 @@ namespace eSocialEmpregador.Tests
             Assert.Contains("alert message: Existem trabalhadores ativos sem informação de remuneração. Antes de encerrar a folha você precisa informar a remuneração de todos os trabalhadores ativos!", tela);
             Assert.DoesNotContain("Deseja realmente encerrar a folha?", Fazer("answer OK"));
             Assert.Equal((int)EnumSituacaoFolha.EmEdicao, Folha("202503").Situacao);
+        }
+
+        [Fact]
+        public void WorkerSentWithoutRemunerationStopsTheClosingAndHasNothingToEdit()
+        {
+            Entrar();
+            var ana = new TrabalhadorFolha { IdContrato = 1001, Nome = "Ana Paula Ferreira", SituacaoTrabalhador = EnumSituacaoTrabalhador.Ativo };
+            using var outro = TrocarServidor(200, Duplo(Fevereiro(new List<TrabalhadorFolha> { ana })));
+            var tela = Fazer(Anterior, "tap Encerrar folha");
+            Assert.Contains("alert message: Existem trabalhadores ativos sem informação de remuneração. Antes de encerrar a folha você precisa informar a remuneração de todos os trabalhadores ativos!", tela);
+            tela = Fazer("answer OK", "tap Ana Paula Ferreira");
+            Assert.Contains("alert message: Não foi possível carregar a folha de pagamento. Tente mais tarde ou utilize a aplicação web.", tela);
+            tela = Fazer("answer OK", "tap Editar");
+            Assert.Contains("page: TelaPrincipal", tela);
+            Assert.DoesNotContain("crashed", tela);
+        }
+
+        [Fact]
+        public void MonthWithOnlyDismissedWorkersAsksToClose()
+        {
+            Entrar();
+            using var outro = TrocarServidor(200, Duplo(Fevereiro(null)));
+            var tela = Fazer(Anterior, "tap Encerrar folha");
+            Assert.Contains("row 1: [Rita de Cássia Alves | Valor da rescisão | R$ 100,00 | Desligado]", tela);
+            Assert.Contains("alert message: Deseja realmente encerrar a folha?", tela);
         }
 
         [Fact]

@@ -54,11 +54,11 @@ namespace eSocialEmpregador.Tests
             PeriodosQuaseUsados();
             Entrar();
             var tela = Fazer("menu", "tap FÉRIAS", "tap Ana Paula Ferreira");
-            Assert.Contains("text: Dias disponíveis para programação: 1 dias", tela);
+            Assert.Contains("text: Dias disponíveis para programação: 1 dia\n", tela);
             Assert.Contains("text: As férias devem ser usufruídas até 28/02/2025", tela);
             Assert.Contains("tap: Programar Férias", tela);
             tela = Fazer("back", "tap José Carlos Lima");
-            Assert.Contains("text: Dias disponíveis para programação: 0 dia", tela);
+            Assert.Contains("text: Dias disponíveis para programação: 0 dias", tela);
             Assert.DoesNotContain("Programar Férias", tela);
         }
 

@@ -16,18 +16,6 @@ namespace eSocialEmpregador.Tests
     {
         const string AnteriorMes = "tap \\uf104";
 
-        /// <summary>Stops the server and puts in its place one that answers every request with the status (0: nothing answers).</summary>
-        WebApplication TrocarServidor(int status)
-        {
-            Servidor.StopAsync().GetAwaiter().GetResult();
-            if (status == 0)
-                return null;
-            var outro = WebApplication.Create(new[] { "--urls", Endereco });
-            outro.Run(c => { c.Response.StatusCode = status; return Task.CompletedTask; });
-            outro.StartAsync().GetAwaiter().GetResult();
-            return outro;
-        }
-
         [Fact]
         public void Code2_SessionDroppedByTheServerEndsTheSession()
         {
@@ -64,6 +52,23 @@ namespace eSocialEmpregador.Tests
             tela = Fazer("answer OK");
             Assert.Contains("page: TelaLogin", tela);
             Assert.Contains("alert message: Ocorreu um erro ao tentar efetuar a operação. Tente novamente mais tarde.", tela);
+        }
+
+        /// <summary>A refusal on opening the vacations, the current payroll or a web module leaves the screen idle.</summary>
+        [Theory]
+        [InlineData("FÉRIAS", false)]
+        [InlineData("INÍCIO-FOLHA ATUAL", true)]
+        [InlineData("ADMITIR EMPREGADO", false)]
+        public void RefusalOnOpeningAScreenClearsTheBusyIndicator(string item, bool duplo)
+        {
+            Entrar();
+            var recusa = new ModelResult { Codigo = -1, Mensagem = "Serviço indisponível." };
+            using var outro = TrocarServidor(200, duplo ? Duplo(recusa) : JsonConvert.SerializeObject(recusa));
+            var tela = Fazer("menu", "tap " + item);
+            Assert.Contains("alert message: Serviço indisponível.", tela);
+            while (tela.Contains("alert message"))
+                tela = Fazer("answer OK");
+            Assert.DoesNotContain("busy", tela);
         }
 
         [Fact]

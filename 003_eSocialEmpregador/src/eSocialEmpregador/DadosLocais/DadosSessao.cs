@@ -113,6 +113,9 @@ namespace eSocialEmpregador.DadosLocais
         {
             this.FolhaPagamentoCorrente = null;
             this.TokenAutenticacaoCorrente = null;
+            usuarioInformado = null;
+            codigoAcessoInformado = null;
+            senhaInformada = null;
 
 
         }

@@ -12,9 +12,8 @@ namespace eSocialEmpregador.Entidades
       {
          get
          {
-            // Any count above zero picks the plural, so a single day sold also reads as "dias
-            // vendidos".
-            if (DiasVendidos > 0)
+            // A single day sold reads as "dia vendido"; more take the plural.
+            if (DiasVendidos > 1)
                return " dias vendidos";
 
             return " dia vendido";

@@ -121,7 +121,10 @@ namespace eSocialEmpregador.Utils
             if (String.IsNullOrEmpty(data))
                 return "";
 
-            return DateStringToDateTime(data).ToString("dd/MM/yyyy | HH:mm");
+            // "dd/MM/yyyy HH:mm:ss" keeps its time; a plain date shows 00:00.
+            if (!IsDateTime(data, out DateTime dataHora))
+                dataHora = DateStringToDateTime(data);
+            return dataHora.ToString("dd/MM/yyyy | HH:mm");
         }
 
         public static string FormataDataYYYYMMMDDSeparadorHifen(string data)

@@ -140,14 +140,15 @@ namespace eSocialEmpregador.ViewModels
         }
 
         /// <summary>
-        /// A new command is built on each read. The fixed fallback page is used only while the
-        /// property is still null, meaning before any link message has been parsed.
+        /// A new command is built on each read. The fixed fallback page is used while the
+        /// property holds no address: before any link message has been parsed, or when the
+        /// pattern did not match and left it empty.
         /// </summary>
         public DelegateCommand NavegarPortalGovBr
-        { get => new DelegateCommand(async () => await Launcher.OpenAsync(new Uri(MensagemRetornoUrlLink ?? "https://www.gov.br/esocial/pt-br/acesso-ao-sistema/acesso-ao-esocial-por-meio-do-gov.br"))); }
+        { get => new DelegateCommand(async () => await Launcher.OpenAsync(new Uri(string.IsNullOrEmpty(MensagemRetornoUrlLink) ? "https://www.gov.br/esocial/pt-br/acesso-ao-sistema/acesso-ao-esocial-por-meio-do-gov.br" : MensagemRetornoUrlLink))); }
 
         public DelegateCommand NavegarSegundaURL
-        { get => new DelegateCommand(async () => await Launcher.OpenAsync(new Uri(MensagemRetornoUrlLink2 ?? "https://www.gov.br/esocial/pt-br/acesso-ao-sistema/acesso-ao-esocial-por-meio-do-gov.br"))); }
+        { get => new DelegateCommand(async () => await Launcher.OpenAsync(new Uri(string.IsNullOrEmpty(MensagemRetornoUrlLink2) ? "https://www.gov.br/esocial/pt-br/acesso-ao-sistema/acesso-ao-esocial-por-meio-do-gov.br" : MensagemRetornoUrlLink2))); }
 
         public DelegateCommand FecharAlertCommand
             => new DelegateCommand(FecharAletrAsync);
@@ -442,7 +443,7 @@ namespace eSocialEmpregador.ViewModels
 
                 var periodoAquisitivoFerias = await _servicosEsocial.ObterPeriodoAquisitivoFeriasAsync(trabalhador.IdContrato);
 
-                if (!await RetornoServicoOK(periodoAquisitivoFerias, MethodBase.GetCurrentMethod().Name))
+                if (!await RetornoServicoOK(periodoAquisitivoFerias, nameof(ProgramarFeriasCommandAsync)))
                 {
                     DependencyService.Get<IAnalyticsService>()
                         .LogErro("carregarPeriodoAquisitivoAsync - Erro retornado pela api ObterInfoPeriodoAquisitivo.");

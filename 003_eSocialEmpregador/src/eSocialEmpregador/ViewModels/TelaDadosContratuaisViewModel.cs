@@ -160,7 +160,7 @@ namespace eSocialEmpregador.ViewModels
                     // When RetornoServicoOK reports a failure, the method returns before
                     // GoBackAsync and the user stays on the screen; the finally block still clears
                     // IsBusy.
-                    if (!await RetornoServicoOK(resultado, MethodBase.GetCurrentMethod().Name))
+                    if (!await RetornoServicoOK(resultado, nameof(SalvarCommandAsync)))
                         return;
 
                     await _pageDialogService.DisplayAlertAsync("eSocial Doméstico", "Salário do empregado reajustado com sucesso.", "OK");

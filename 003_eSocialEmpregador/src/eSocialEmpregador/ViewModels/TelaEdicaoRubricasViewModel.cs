@@ -680,13 +680,13 @@ namespace eSocialEmpregador.ViewModels
                 remuneracaoTrabalhador.rubricas = listaRubricas;
 
                 FolhaPagamento folhaEditada = await _servicosEsocial.EditarRemuneracaoTrabalhadorAsync(remuneracaoTrabalhador);
-                if (await RetornoServicoOK(folhaEditada, MethodBase.GetCurrentMethod().Name))
+                if (await RetornoServicoOK(folhaEditada, nameof(SalvarCommandAsync)))
                 {
                     // The payroll is reloaded for the same competência after a successful edit.
                     // The session then holds the recalculated totals, and the previous screen
                     // reads them when it sees "rubricasAlteradas".
                     FolhaPagamento folhaAtualizada = await _servicosEsocial.ObterFolhaAsync(folhaPagamento.FiltroCompetencias.Competencia);
-                    if (await RetornoServicoOK(folhaAtualizada, MethodBase.GetCurrentMethod().Name))
+                    if (await RetornoServicoOK(folhaAtualizada, nameof(SalvarCommandAsync)))
                     {
                         // Marks the edited worker as current in the reloaded payroll before it
                         // replaces the session copy.

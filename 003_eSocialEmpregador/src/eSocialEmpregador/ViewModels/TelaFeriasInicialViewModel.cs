@@ -46,10 +46,10 @@ namespace eSocialEmpregador.ViewModels
             try
             {
                 ListarTrabalhadorResult trabalhadorResult = await _servicosEsocial.ObterListaTrabalhadoresAsync();
-                // When the service result is not OK this returns early and skips the final IsBusy
-                // reset, so IsBusy stays true.
-                if (!await RetornoServicoOK(trabalhadorResult, MethodInfo.GetCurrentMethod().Name))
+                // When the service result is not OK this returns early, clearing IsBusy first.
+                if (!await RetornoServicoOK(trabalhadorResult, nameof(OnNavigatedTo)))
                 {
+                    IsBusy = false;
                     return;
                 }
 

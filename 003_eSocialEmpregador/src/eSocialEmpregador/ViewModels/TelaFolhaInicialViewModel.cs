@@ -48,10 +48,11 @@ namespace eSocialEmpregador.ViewModels
             try
             {
                 var trabalhador = await _servicosEsocial.ObterFolhaAsync();
-                // An early return here leaves IsBusy set to true, because the reset sits after the
-                // try/catch and not in a finally.
-                if (!await RetornoServicoOK(trabalhador, MethodInfo.GetCurrentMethod().Name))
+                // The reset sits after the try/catch and not in a finally, so an early return
+                // clears IsBusy itself.
+                if (!await RetornoServicoOK(trabalhador, nameof(OnNavigatedTo)))
                 {
+                    IsBusy = false;
                     return;
                 }
 

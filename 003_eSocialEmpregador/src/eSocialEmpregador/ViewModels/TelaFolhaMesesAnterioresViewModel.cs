@@ -226,7 +226,7 @@ namespace eSocialEmpregador.ViewModels
                     resultado = await _servicosEsocial.ObterListaDeFolhasAsync(competencia);
                 }
 
-                if (!await RetornoServicoOK(resultado, MethodInfo.GetCurrentMethod().Name))
+                if (!await RetornoServicoOK(resultado, nameof(CarregaListaAsync)))
                 {
                     return;
                 }
@@ -254,10 +254,12 @@ namespace eSocialEmpregador.ViewModels
                 }
 
                 //Seta variavel para carregar no botão + meses
-                competenciaLimite = UtilData.CompetenciaAnterior(folhaMesesAnteriores.Competencia);
+                // An empty page has no month to go on from, and hides the button.
+                if (resultado.ListaCompetencia.Count > 0)
+                    competenciaLimite = UtilData.CompetenciaAnterior(folhaMesesAnteriores.Competencia);
 
                 //Apresenta o botão + meses anteriores
-                MostrarCarregarMais = true;
+                MostrarCarregarMais = resultado.ListaCompetencia.Count > 0;
             }
             catch (Exception ex)
             {
@@ -285,7 +287,7 @@ namespace eSocialEmpregador.ViewModels
             try
             {
                 var folhaRetorno = await _servicosEsocial.ObterFolhaAsync(folha.Competencia);
-                if (!await RetornoServicoOK(folhaRetorno, MethodInfo.GetCurrentMethod().Name))
+                if (!await RetornoServicoOK(folhaRetorno, nameof(ExibirDetalhesFolhaAsync)))
                 {
                     return;
                 }
@@ -328,7 +330,7 @@ namespace eSocialEmpregador.ViewModels
             try
             {
                 var valoresPagos = await _servicosEsocial.ObterValoresPagosAsync(folha.Competencia);
-                if (!await RetornoServicoOK(valoresPagos, MethodInfo.GetCurrentMethod().Name))
+                if (!await RetornoServicoOK(valoresPagos, nameof(ExibirValoresPagosAsync)))
                 {
                     return;
                 }

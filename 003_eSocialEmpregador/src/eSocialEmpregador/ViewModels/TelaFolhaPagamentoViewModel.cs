@@ -380,7 +380,7 @@ namespace eSocialEmpregador.ViewModels
             {
                 FolhaPagamento folhaPagamentoAUX = await _servicosEsocial.ObterFolhaAsync(competencia);
 
-                if (folhaPagamentoAUX == null || !await RetornoServicoOK(folhaPagamentoAUX, MethodBase.GetCurrentMethod().Name))
+                if (folhaPagamentoAUX == null || !await RetornoServicoOK(folhaPagamentoAUX, nameof(CarregarFolhaCompetenciaAsync)))
                     return;
 
                 // A SubCodigo 1 answer may come with no month filled in. The requested month is
@@ -445,7 +445,7 @@ namespace eSocialEmpregador.ViewModels
                 // Uses the month of the payroll in memory, which is the one currently shown.
                 RdocResult valoresPagos = await _servicosEsocial.ObterValoresPagosAsync(folhaPagamento.FiltroCompetencias.Competencia);
 
-                if (!await RetornoServicoOK(valoresPagos, MethodBase.GetCurrentMethod().Name))
+                if (!await RetornoServicoOK(valoresPagos, nameof(ExibirValoresPagosAsync)))
                     return;
 
                 // An empty breakdown gets a message and no navigation, so the values page always
@@ -499,7 +499,7 @@ namespace eSocialEmpregador.ViewModels
             try
             {
                 ReciboFolhaResult reciboFolha = await _servicosEsocial.EmitirReciboAsync(competencia, empregadoFolha.IdContrato);
-                if (!await RetornoServicoOK(reciboFolha, MethodBase.GetCurrentMethod().Name))
+                if (!await RetornoServicoOK(reciboFolha, nameof(EmitirReciboAsync)))
                     return;
 
                 if (reciboFolha != null)
@@ -557,18 +557,19 @@ namespace eSocialEmpregador.ViewModels
                 bool podeEcerrar = true;
 
                 // Every active worker needs at least one pay receipt and at least one item with a
-                // value above zero across all their receipts; otherwise closing is blocked.
-                // Workers in other situations are not checked.
-                foreach (TrabalhadorFolha trab in _dadosSessao.ObterFolhaPagamentoCorrente().FiltroCompetencias.ListaTrabalhadorFolha)
+                // value above zero across all their receipts; otherwise closing is blocked. A
+                // worker without remuneration has no receipt. Workers in other situations are not
+                // checked, and a payroll with no active-worker list has none to check.
+                foreach (TrabalhadorFolha trab in _dadosSessao.ObterFolhaPagamentoCorrente().FiltroCompetencias.ListaTrabalhadorFolha ?? Enumerable.Empty<TrabalhadorFolha>())
                 {
                     int rubricaMaiorQueZero = 0;
 
                     if (trab.SituacaoTrabalhador == EnumSituacaoTrabalhador.Ativo)
                     {
-                        if (trab.RemuneracaoWeb.RecibosPagamento.Count == 0)
+                        if ((trab.RemuneracaoWeb?.RecibosPagamento.Count ?? 0) == 0)
                             podeEcerrar = false;
 
-                        foreach (ReciboPagamento recibo in trab.RemuneracaoWeb.RecibosPagamento)
+                        foreach (ReciboPagamento recibo in trab.RemuneracaoWeb?.RecibosPagamento ?? Enumerable.Empty<ReciboPagamento>())
                             rubricaMaiorQueZero += recibo.Rubricas.Where(r => r.Valor > 0).Count();
 
                         if (rubricaMaiorQueZero == 0)
@@ -601,7 +602,7 @@ namespace eSocialEmpregador.ViewModels
                 {
                     FechamentoFolhaResult fechamentoFolha = await _servicosEsocial.EncerrarFolhaAsync(competencia);
 
-                    if (!await RetornoServicoOK(fechamentoFolha, MethodBase.GetCurrentMethod().Name))
+                    if (!await RetornoServicoOK(fechamentoFolha, nameof(EncerrarFolhaAsync)))
                         return;
 
                     if (fechamentoFolha != null)
@@ -717,7 +718,7 @@ namespace eSocialEmpregador.ViewModels
                 {
                     ReabrirFolhaResult reaberturaFolha = await _servicosEsocial.ReabrirFolhaAsync(competencia);
 
-                    if (!await RetornoServicoOK(reaberturaFolha, MethodBase.GetCurrentMethod().Name))
+                    if (!await RetornoServicoOK(reaberturaFolha, nameof(ReabrirFolhaAsync)))
                         return;
 
                     if (reaberturaFolha != null)

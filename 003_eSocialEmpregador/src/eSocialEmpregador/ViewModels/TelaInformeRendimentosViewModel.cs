@@ -97,7 +97,7 @@ namespace eSocialEmpregador.ViewModels
                 filtroInformeRendimentosResult = await _servicosEsocial.ObterFiltroInformeRendimentosAsync();
                 // On a failed service result nothing below runs, so both lists stay empty and no
                 // year is selected.
-                if (!await RetornoServicoOK(filtroInformeRendimentosResult, System.Reflection.MethodBase.GetCurrentMethod().Name))
+                if (!await RetornoServicoOK(filtroInformeRendimentosResult, nameof(CarregarListaAnoDisponivelAsync)))
                     return;
 
                 ListaAnoDisponivel.Clear();
@@ -202,7 +202,7 @@ namespace eSocialEmpregador.ViewModels
                 {
                     Exibir_Msg_Informativa = true;
                     Visivel = false;
-                    if (Msg_Informativa == null)
+                    if (string.IsNullOrEmpty(Msg_Informativa))
                         Msg_Informativa = "Não existe informe de rendimentos para este ano.";
                 }
             }
@@ -236,7 +236,7 @@ namespace eSocialEmpregador.ViewModels
             try
             {
                 ReciboFolhaResult informeRedimento = await _servicosEsocial.ObterInformeRendimentosAsync(ano, trabalhador.IdTrabalhador);
-                if (!await RetornoServicoOK(informeRedimento, System.Reflection.MethodBase.GetCurrentMethod().Name))
+                if (!await RetornoServicoOK(informeRedimento, nameof(ObterInformeRedimentosAsync)))
                     return;
                
 

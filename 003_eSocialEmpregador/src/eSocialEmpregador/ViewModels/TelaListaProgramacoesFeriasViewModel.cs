@@ -78,7 +78,7 @@ namespace eSocialEmpregador.ViewModels
             {
                 long idFerias = periodoFerias.IdProgramacao;
                 ReciboFeriasResult reciboFerias = await _servicosEsocial.EmitirReciboAdiantamentoFeriasAsync(idFerias);
-                if (!await RetornoServicoOK(reciboFerias, System.Reflection.MethodBase.GetCurrentMethod().Name))
+                if (!await RetornoServicoOK(reciboFerias, nameof(EmitirReciboAsync)))
                     return;
 
 
@@ -123,13 +123,13 @@ namespace eSocialEmpregador.ViewModels
                 if (resposta)
                 {
                     ModelResult retorno = await _servicosEsocial.ExcluirFeriasAsync(periodoFerias.IdProgramacao);
-                    if (!await RetornoServicoOK(retorno, System.Reflection.MethodBase.GetCurrentMethod().Name))
+                    if (!await RetornoServicoOK(retorno, nameof(ExcluirFeriasAsync)))
                         return;
 
                     // After deleting, the entitlement period is fetched again so the remaining
                     // days and schedules come from the service, not from a local edit.
                     _periodoAquisitivoFerias = await _servicosEsocial.ObterPeriodoAquisitivoFeriasAsync(_trabalhador.IdContrato);
-                    if (!await RetornoServicoOK(_periodoAquisitivoFerias, System.Reflection.MethodBase.GetCurrentMethod().Name))
+                    if (!await RetornoServicoOK(_periodoAquisitivoFerias, nameof(ExcluirFeriasAsync)))
                         return;
 
                     // Both refresh methods below read from the session, so the new result must be
@@ -199,16 +199,16 @@ namespace eSocialEmpregador.ViewModels
             DataFinalUsufruir = _periodoAquisitivoFerias.FimPeriodoAquisitivo.AddYears(1).ToString("dd/MM/yyyy");
             QuantidadeDiasDisponiveis = _periodoAquisitivoFerias.QuantidadeDiasRestantes.ToString();
 
-            // The unit text is " dias" for any positive count and " dia" for zero, so 1 shows "1
-            // dias"; the schedule button shows only while days remain.
+            // The unit text is " dia" for one day and " dias" otherwise, zero included; the
+            // schedule button shows only while days remain.
             if (_periodoAquisitivoFerias.QuantidadeDiasRestantes > 0)
             {
-                LblDiasDisponiveisProgramacao = " dias";
+                LblDiasDisponiveisProgramacao = _periodoAquisitivoFerias.QuantidadeDiasRestantes == 1 ? " dia" : " dias";
                 IsVisibleBotaoProgramar = true;
             }
             else
             {
-                LblDiasDisponiveisProgramacao = " dia";
+                LblDiasDisponiveisProgramacao = " dias";
                 IsVisibleBotaoProgramar = false;
             }
         }

@@ -87,7 +87,7 @@ namespace eSocialEmpregador.ViewModels
             ListarTrabalhadorResult listarTrabalhadorResult = await _servicosEsocial.ObterListaTrabalhadoresAsync();
 
             // On a failed result the list is left as it was and no empty-list message is shown.
-            if (!await RetornoServicoOK(listarTrabalhadorResult, System.Reflection.MethodBase.GetCurrentMethod().Name))
+            if (!await RetornoServicoOK(listarTrabalhadorResult, nameof(AtualizarListaTrabalhadoresFerias)))
                 return;
             
             try

@@ -116,7 +116,7 @@ namespace eSocialEmpregador.ViewModels
 				if (!string.IsNullOrEmpty(code))
 				{                    
 					LoginFolhaResult resultado = await _servicosEsocial.LoginGovBrAsync(code);
-					if (await RetornoServicoOK(resultado, System.Reflection.MethodBase.GetCurrentMethod().Name)) {
+					if (await RetornoServicoOK(resultado, nameof(LoginGovBrBrowserAsync))) {
 						_dadosSessao.SalvarTipoLogin(EnumTipoLogin.GovBr);
 						// The name is normalised to an empty string so that it is never stored as
 						// null.
@@ -206,7 +206,7 @@ namespace eSocialEmpregador.ViewModels
 			try
 			{
 				LoginFolhaResult resultado = await _servicosEsocial.LoginGovBrDeepLinkAsync(token);
-				if (await RetornoServicoOK(resultado, System.Reflection.MethodBase.GetCurrentMethod().Name)) {
+				if (await RetornoServicoOK(resultado, nameof(LoginGovBrDeepLinkAsync))) {
 
 					_dadosSessao.SalvarTipoLogin(EnumTipoLogin.GovBrDeepLink);
 					resultado.Empregador.Nome = resultado.Empregador.Nome ?? "";

@@ -334,8 +334,8 @@ namespace eSocialEmpregador.ViewModels
 					totalLiquido += empregadoFolha.VlrTotalLiquido;
 
 					// Existing cards are replaced in place by position, and extra ones are
-					// appended. After a reload with fewer workers, the surplus cards remain in the
-					// list.
+					// appended. After a reload with fewer workers, the surplus cards are removed
+					// below.
 					if (Empregados.Count > indiceEmpregado)
 					{
 						Empregados[indiceEmpregado] = empregadoFolha;
@@ -348,6 +348,9 @@ namespace eSocialEmpregador.ViewModels
 					indiceEmpregado++;
 
 				}
+
+				while (Empregados.Count > indiceEmpregado)
+					Empregados.RemoveAt(indiceEmpregado);
 
 				TotalLiquidoFormatado = UtilFormatacao.FormataNumeroComMoeda(totalLiquido);
 
@@ -400,6 +403,10 @@ namespace eSocialEmpregador.ViewModels
 
 		public async Task EditarCommandAsync()
 		{
+			// With no card loaded (no payroll, or one that failed to load) there is no worker to edit.
+			if (Empregados.Count == 0)
+				return;
+
 			// Saving the index lets SelecionaEmpregado restore the same card when this screen is
 			// shown again.
 			var contratoEmpregadoSel = Empregados[EmpregadoSelecionado].IdContrato;
@@ -420,7 +427,7 @@ namespace eSocialEmpregador.ViewModels
 				var contratoEmpregadoSel = Empregados[EmpregadoSelecionado].IdContrato;
 				AlterarSalarioResult alterarSalarioResult = await _servicosEsocial.ObterAlterarSalarioAsync(contratoEmpregadoSel.ToString());
 				// Returns early on a failed service result; the finally block still clears IsBusy.
-				if (!await RetornoServicoOK(alterarSalarioResult, System.Reflection.MethodBase.GetCurrentMethod().Name)) {
+				if (!await RetornoServicoOK(alterarSalarioResult, nameof(DadosContratuaisCommandAsync))) {
 					return;
 				}
                 alterarSalarioResult.ReajusteSalarioTrabalhador.IdContrato = contratoEmpregadoSel;

@@ -137,14 +137,14 @@ namespace eSocialEmpregador.ViewModels
                     DateTime dataPagamento = dataInicioFerias.AddDays(-2);
                     ModelResult retorno = await _servicosEsocial.ProgramarFeriasAsync(_periodoAquisitivoFerias.IdPeriodoAquisitivo, _trabalhador.IdContrato, dataInicioFerias, dataPagamento, qtdeDias, VenderFerias);
 
-                    if (!await RetornoServicoOK(retorno, MethodBase.GetCurrentMethod().Name))
+                    if (!await RetornoServicoOK(retorno, nameof(SalvarCommandAsync)))
                         return;
 
                     // The period is reloaded after saving so the session holds the updated
                     // remaining days for the screens that read it.
                     InformacoesPeriodoAquisitivoResult periodoAquisitivoFerias = await _servicosEsocial.ObterPeriodoAquisitivoFeriasAsync(_trabalhador.IdContrato);
 
-                    if (!await RetornoServicoOK(periodoAquisitivoFerias, MethodBase.GetCurrentMethod().Name))
+                    if (!await RetornoServicoOK(periodoAquisitivoFerias, nameof(SalvarCommandAsync)))
                         return;
 
                     _dadosSessao.SalvarInformacoesPeriodoAquisitivo(periodoAquisitivoFerias);

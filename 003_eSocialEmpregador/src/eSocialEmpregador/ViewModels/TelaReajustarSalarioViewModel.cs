@@ -43,7 +43,7 @@ namespace eSocialEmpregador.ViewModels
 
                 // On a failed service result the list stays empty and no informative message is
                 // set.
-                if (!await RetornoServicoOK(folhaPagamento, MethodBase.GetCurrentMethod().Name))
+                if (!await RetornoServicoOK(folhaPagamento, nameof(CarregarListaTrabalhadoresAsync)))
                     return;
 
                 await AtualizarListaTrabalhadores();
@@ -123,7 +123,7 @@ namespace eSocialEmpregador.ViewModels
                 AlterarSalarioResult alterarSalarioResult = await _servicosEsocial.
                     ObterAlterarSalarioAsync(contratoEmpregadoSel.ToString());
 
-                if (!await RetornoServicoOK(alterarSalarioResult, MethodBase.GetCurrentMethod().Name))
+                if (!await RetornoServicoOK(alterarSalarioResult, nameof(DadosContratuaisCommandAsync)))
                 {
                     return;
                 }

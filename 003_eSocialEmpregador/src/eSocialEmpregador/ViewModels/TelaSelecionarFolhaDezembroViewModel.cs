@@ -97,7 +97,7 @@ namespace eSocialEmpregador.ViewModels
                 {
                     var folhaPagamentoAux = await _servicosEsocial.ObterFolhaAsync(folhaPagamento.FiltroCompetencias.Competencia.Substring(0, 4));
 
-                    if (!await RetornoServicoOK(folhaPagamentoAux, MethodBase.GetCurrentMethod().Name))
+                    if (!await RetornoServicoOK(folhaPagamentoAux, nameof(ExibirFolha13Async)))
                         return;
 
                     _dadosSessao.SalvarFolhaCorrente(folhaPagamentoAux);

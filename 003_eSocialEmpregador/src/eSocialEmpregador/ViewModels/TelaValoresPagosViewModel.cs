@@ -110,15 +110,14 @@ namespace eSocialEmpregador.ViewModels
                     {
                         Descricao = x.Tipo,
                         ValorFormatado = UtilFormatacao.FormataNumeroSemMoeda(x.ValorPrincipalDesmembramento)
-                    }).ToList()
+                    }).ToList() ?? new List<DynamicGridViewItemDTO>()
                 };
                 decimal juros;
                 juros = 0;
                 decimal multa;
                 multa = 0;
-                // Unlike the Select above, this loop does not allow for a null breakdown list, so
-                // a payment without one throws here.
-                foreach (var desmembramento in rdoc.ListaDesmembramentos)
+                // A payment without a breakdown list has no interest or fines.
+                foreach (var desmembramento in rdoc.ListaDesmembramentos ?? new List<ESocial.Web.Servicos.Entidades.Desmembramento>())
                 {
                     juros += desmembramento.ValorJurosDesmembramento;
                     multa+= desmembramento.ValorMultaDesmembramento;

@@ -124,13 +124,13 @@ namespace eSocialEmpregador.ViewModels
             {
                 var resultado = await _servicosEsocial.ObterUrlWebAsync(webView);
 
-                // On a failed service result this returns early, so the IsBusy = false at the end
-                // is skipped.
-                if (!await RetornoServicoOK(resultado, MethodBase.GetCurrentMethod().Name))
+                // On a failed service result this returns early, so IsBusy is cleared here too.
+                if (!await RetornoServicoOK(resultado, nameof(ExibirTelaWebViewAsync)))
                 {
                     DependencyService.Get<IAnalyticsService>().LogErro("Erro no ExibirTelaWebViewAsync");
                     DependencyService.Get<IAnalyticsService>().LogErro(resultado.Mensagem ?? "Api retornou um erro não tratado no ExibirTelaWebViewAsync");
                     await _pageDialogService.DisplayAlertAsync("eSocial Doméstico", "Não foi possível exibir as informações, por favor tente novamente mais tarde.", "OK");
+                    IsBusy = false;
                     return;
                 }
                
@@ -203,7 +203,7 @@ namespace eSocialEmpregador.ViewModels
             {
                 ReciboFeriasResult reciboFerias = await _servicosEsocial.EmitirReciboAdiantamentoFeriasAsync(idFerias);
                 
-                if (!await RetornoServicoOK(reciboFerias, MethodBase.GetCurrentMethod().Name))
+                if (!await RetornoServicoOK(reciboFerias, nameof(EmitirReciboAdiantamentoAsync)))
                     return;
 
                 // This branch returns in every case; the null test only guards the file write.
@@ -261,7 +261,7 @@ namespace eSocialEmpregador.ViewModels
                 // with its bytes in the ReciboFerias field.
                 ReciboFeriasResult reciboFerias = await _servicosEsocial.EmitirTermoRecisaoAsync(idContrato);
                 
-                if (!await RetornoServicoOK(reciboFerias, MethodBase.GetCurrentMethod().Name))
+                if (!await RetornoServicoOK(reciboFerias, nameof(EmitirTermoRecisaoAsync)))
                     return;
                 
                 if (reciboFerias != null)
@@ -315,7 +315,7 @@ namespace eSocialEmpregador.ViewModels
                 // The same result type is used here too.
                 ReciboFeriasResult reciboFerias = await _servicosEsocial.EmitirDAERecisorioAsync(idContrato);
                 
-                if (!await RetornoServicoOK(reciboFerias, MethodBase.GetCurrentMethod().Name))
+                if (!await RetornoServicoOK(reciboFerias, nameof(EmitirDaeRecisorioAsync)))
                     return;
 
                 if (reciboFerias != null)

@@ -102,7 +102,7 @@ namespace eSocialEmpregador.ViewModels
 
                     var resultado = await _servicosEsocial.LoginGovBrAsync(code);
 
-                    if (await RetornoServicoOK(resultado, System.Reflection.MethodBase.GetCurrentMethod().Name))
+                    if (await RetornoServicoOK(resultado, nameof(TrataRedirectLogin)))
                     {
                         _dadosSessao.SalvarTipoLogin(Enums.EnumTipoLogin.GovBr);
                         resultado.Empregador.Nome = resultado.Empregador.Nome ?? "";
@@ -145,6 +145,7 @@ namespace eSocialEmpregador.ViewModels
                     }
                     else
                     {
+                        IsBusy = false;
                         // When the failure message contains a link, the page stays open. Otherwise
                         // it goes back.
                         if (!ContemLink(resultado))
@@ -156,7 +157,6 @@ namespace eSocialEmpregador.ViewModels
                 }
                 else
                 {
-                    // IsBusy is cleared only on this path; the other exits leave it as set.
                     IsBusy = false;
                     await _pageDialogService.DisplayAlertAsync("eSocial Doméstico", "Não foi possível efetuar login no momento, tente novamente mais tarde.", "OK");
                     DependencyService.Get<IAnalyticsService>().LogErro("Erro em LoginGovBrAsync. Url retorno: " + redirectUri);

@@ -34,8 +34,8 @@ namespace eSocialEmpregador.Views
 
         #region Metodos
         /// <summary>
-        /// Children from the previous list are removed first. A null or non-list value leaves the
-        /// grid with no labels.
+        /// Children and rows from the previous list are removed first. A null or non-list value
+        /// leaves the grid with no labels.
         /// </summary>
         private static void OnDynamicRowsChanged(BindableObject bindable, object oldvalue, object newvalue)
         {
@@ -44,6 +44,7 @@ namespace eSocialEmpregador.Views
             {
                 if (grid.Children != null)
                     grid.Children.Clear();
+                grid.RowDefinitions.Clear();
 
                 var dynamicItems = newvalue as List<DynamicGridViewItemDTO>;
                 if (dynamicItems != null)

@@ -10,6 +10,11 @@ namespace eSocialEmpregador.Views
 	public partial class TelaProgramarFerias : ContentPage
 	{
         public static int diasVendidos;
+        /// <summary>
+        /// What turning the switch on took off the available days (less than diasVendidos when
+        /// the count would go below zero); turning it off gives back the same.
+        /// </summary>
+        int diasDescontados;
 
         public TelaProgramarFerias ()
 		{
@@ -70,12 +75,13 @@ namespace eSocialEmpregador.Views
                       calcula = 0;                 
                 }
 
+                diasDescontados = short.Parse(SpanNumeroDiasDisponiveis.Text) - calcula;
                 SpanNumeroDiasDisponiveis.Text = calcula.ToString();
 
             }
             else
             {
-                SpanNumeroDiasDisponiveis.Text = (short.Parse(SpanNumeroDiasDisponiveis.Text) + diasVendidos).ToString();
+                SpanNumeroDiasDisponiveis.Text = (short.Parse(SpanNumeroDiasDisponiveis.Text) + diasDescontados).ToString();
             }
         }
     }

@@ -39,9 +39,9 @@ namespace eSocialeEmpregador.MockServicos
             _pageDialogService = pageDialogService;
             _controleDadosMock = controleDadosMock;
             AtualizarMock();
-            // This call relies on AtualizarMock having set the static dadosMock from one of its
-            // three sources. The version it saves comes from whichever source won.
-            dadosSessao.SalvarVersaoXMLMock(dadosMock.Versao);
+            // The version saved comes from whichever of AtualizarMock's three sources won; when
+            // all of them failed there is no data set and no version.
+            dadosSessao.SalvarVersaoXMLMock(dadosMock?.Versao);
         }
 
         private void AtualizarMock()
@@ -344,15 +344,12 @@ namespace eSocialeEmpregador.MockServicos
 
                     foreach (var param in ser.EntradaServicoMock.ArrayOfParametroMock)
                     {
+                        // One entry for each AnoInforme input parameter; other parameters add none.
                         if (param.NomeParametro.CompareTo("AnoInforme") == 0)
                         {
                             anoInformeMock = param.ValorParametro;
+                            retorno.FiltroPesquisa.ListaAnoDisponivel.Add(anoInformeMock);
                         }
-
-                        // An entry is added once for every input parameter, not only for
-                        // AnoInforme. Input parameters listed before AnoInforme add an empty
-                        // string, and those after it add the same year again.
-                        retorno.FiltroPesquisa.ListaAnoDisponivel.Add(anoInformeMock);
                     }
 
                     encontrouCenario = true;
@@ -488,9 +485,6 @@ namespace eSocialeEmpregador.MockServicos
 
             var encontrouCenario = false;
             var retorno = new LoginFolhaResult(ni);
-            // These values are declared outside the loop, so a LoginIntegrado scenario missing a
-            // key keeps the value read from an earlier scenario.
-            string niMock = string.Empty, senhaMock = string.Empty, codigoAcessoMock = string.Empty;
 
             if (!UtilConexao.ConexaoInternetAtiva())
             {
@@ -507,6 +501,10 @@ namespace eSocialeEmpregador.MockServicos
                 // match the scenario's inputs.
                 if (ser.Nome.CompareTo("LoginIntegrado") == 0)
                 {
+                    // Reset for each scenario, so a scenario missing a key matches only an
+                    // empty-string argument.
+                    string niMock = string.Empty, senhaMock = string.Empty, codigoAcessoMock = string.Empty;
+
                     foreach (var param in ser.EntradaServicoMock.ArrayOfParametroMock)
                     {
                         if (param.NomeParametro.CompareTo("NiUsuario") == 0)
@@ -617,9 +615,9 @@ namespace eSocialeEmpregador.MockServicos
 
                 if (encontrouCenario)
                 {
-                    // This overwrites any Codigo read from composite 0, so a matching scenario
-                    // always reports 1.
-                    retorno.Codigo = 1;
+                    // A Codigo read from composite 0 stands; without one, a match reports 1.
+                    if (retorno.Codigo == 0)
+                        retorno.Codigo = 1;
 
                     break;
                 }
@@ -778,7 +776,9 @@ namespace eSocialeEmpregador.MockServicos
 
                 if (encontrouCenario)
                 {
-                    retorno.Codigo = 1;
+                    // A Codigo read from composite 0 stands; without one, a match reports 1.
+                    if (retorno.Codigo == 0)
+                        retorno.Codigo = 1;
 
                     break;
                 }

@@ -1051,6 +1051,10 @@ namespace eSocialeEmpregador.Servicos
 
                 AlterarSalarioResult response = JsonConvert.DeserializeObject<AlterarSalarioResult>(resposta);
                 
+                // An error answer may come without the adjustment; it goes back with its own code.
+                if (response.ReajusteSalarioTrabalhador == null)
+                    return response;
+
                 //Tratativa de precisão das casas decimais.
                 string temp = response.ReajusteSalarioTrabalhador.ValorSalarioAntesAlteracao.ToString();
                 if (temp.EndsWith(".0") || temp.EndsWith(",0"))
