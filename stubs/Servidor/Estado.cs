@@ -71,13 +71,13 @@ namespace Servidor
 
         public static Estado Carregar(string arquivo) => new(JsonConvert.DeserializeObject<Dados>(File.ReadAllText(arquivo)));
 
-        /// <summary>Looks for 003_eSocialEmpregador/DadosMockServicos.xml above the program's and the current folder.</summary>
+        /// <summary>Looks for eSocialEmpregador/DadosMockServicos.xml above the program's and the current folder.</summary>
         public static string ProcurarXmlMock()
         {
             foreach (var inicio in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
                 for (var d = new DirectoryInfo(inicio); d != null; d = d.Parent)
-                    if (Directory.Exists(Path.Combine(d.FullName, "003_eSocialEmpregador")))
-                        return Path.Combine(d.FullName, "003_eSocialEmpregador", "DadosMockServicos.xml");
+                    if (File.Exists(Path.Combine(d.FullName, "eSocialEmpregador", "DadosMockServicos.xml")))
+                        return Path.Combine(d.FullName, "eSocialEmpregador", "DadosMockServicos.xml");
             return null;
         }
 
