@@ -105,8 +105,8 @@ namespace ESocial.Web.Servicos.Entidades
         public override bool Equals(object obj)
         {
             // Returns false for null or for any object that is not a Desmembramento.
-            Desmembramento param = obj as Desmembramento;
-            return param != null && this.Codigo == param.Codigo;
+            Desmembramento outro = obj as Desmembramento;
+            return outro != null && this.Codigo == outro.Codigo;
         }
     }
 }
