@@ -16,7 +16,7 @@ namespace eSocialEmpregador.Views
             InitializeComponent();
         }
 
-        private sealed partial class bu
+        private sealed partial class ModeloCartaoEmpregado
         {
             /// <summary>
             /// Builds one payslip card in code. Bindings without a source resolve against the

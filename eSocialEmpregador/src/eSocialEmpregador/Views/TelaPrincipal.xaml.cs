@@ -147,10 +147,10 @@ namespace eSocialEmpregador.Views
         /// </summary>
         private object CriarCartaoEmpregado()
         {
-            return new bu { parentValues = new object[] { this } }.LoadDataTemplate();
+            return new ModeloCartaoEmpregado { parentValues = new object[] { this } }.LoadDataTemplate();
         }
 
-        private sealed partial class bu
+        private sealed partial class ModeloCartaoEmpregado
         {
             /// <summary>
             /// The ancestors of the card, nearest first.
