@@ -65,7 +65,7 @@ namespace eSocialEmpregador.Views
             {
                 
                 // Every change to Texto replaces Content with a new Label.
-                var corTexto = new Label
+                var label = new Label
                 {
                     Text = control.Texto,
                     FontSize = control.TamanhoFonte,
@@ -76,8 +76,8 @@ namespace eSocialEmpregador.Views
                 };
                 // A dynamic resource keeps the colour in step if the resource under that key is
                 // replaced at runtime.
-                corTexto.SetDynamicResource(Label.TextColorProperty, control.Cor);
-                control.Content = corTexto;
+                label.SetDynamicResource(Label.TextColorProperty, control.Cor);
+                control.Content = label;
             }
         }
     }

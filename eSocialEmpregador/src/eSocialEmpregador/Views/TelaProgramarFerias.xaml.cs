@@ -65,18 +65,18 @@ namespace eSocialEmpregador.Views
             if (e.Value)
             {
 
-                int calcula;
+                int diasRestantes;
 
                 // The span must hold a whole number, or short.Parse throws.
-                calcula = short.Parse(SpanNumeroDiasDisponiveis.Text) - diasVendidos;
+                diasRestantes = short.Parse(SpanNumeroDiasDisponiveis.Text) - diasVendidos;
 
-                if(calcula < 0)
+                if(diasRestantes < 0)
                 {                  
-                      calcula = 0;                 
+                      diasRestantes = 0;                 
                 }
 
-                diasDescontados = short.Parse(SpanNumeroDiasDisponiveis.Text) - calcula;
-                SpanNumeroDiasDisponiveis.Text = calcula.ToString();
+                diasDescontados = short.Parse(SpanNumeroDiasDisponiveis.Text) - diasRestantes;
+                SpanNumeroDiasDisponiveis.Text = diasRestantes.ToString();
 
             }
             else
