@@ -87,13 +87,13 @@ namespace eSocialEmpregador.ViewModels
 				// The second URI is the callback scheme the browser must redirect to for the
 				// authenticator to return; it has to match the scheme the app registers.
 				WebAuthenticatorResult authResult = await WebAuthenticator.AuthenticateAsync(new Uri(AppSettings.URL_LOGIN_GOVBR), new Uri("appesocial://aut"));
-				string accessToken = "";
+				string code = "";
 				// The authorization code arrives under the "code" key. If the key is absent,
-				// TryGetValue sets accessToken to null, and the next step treats null as an empty
+				// TryGetValue sets code to null, and the next step treats null as an empty
 				// code.
-				authResult?.Properties.TryGetValue("code", out accessToken);
+				authResult?.Properties.TryGetValue("code", out code);
 
-				await LoginGovBrBrowserAsync(accessToken);
+				await LoginGovBrBrowserAsync(code);
 			}
 			catch (TaskCanceledException)
 			{
