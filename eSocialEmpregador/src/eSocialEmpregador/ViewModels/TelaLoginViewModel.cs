@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using eSocialEmpregador.Command;
+using eSocialEmpregador.Constantes;
 using eSocialEmpregador.DadosLocais;
 using eSocialEmpregador.Dependencias;
 using eSocialEmpregador.Entidades;
@@ -131,9 +132,9 @@ namespace eSocialEmpregador.ViewModels
 						// With SubCodigo 1 the sheet is stored with Codigo -1 and the server
 						// message. When the server sends no period, the current month is used as
 						// yyyyMM, e.g. March 2024 gives "2024" + "03" = "202403".
-						if (resultado.SubCodigo == 1) {
+						if (resultado.SubCodigo == StatusRetornoServico.SUB_CODIGO_MSG_INFORMATIVA) {
 							folhaPagamento.SubCodigo = resultado.SubCodigo;
-							folhaPagamento.Codigo = -1;
+							folhaPagamento.Codigo = StatusRetornoServico.ERRO_NEGOCIO;
 							folhaPagamento.Mensagem = resultado.Mensagem;
 							folhaPagamento.FiltroCompetencias.Competencia = folhaPagamento.FiltroCompetencias.Competencia ?? Convert.ToString(DateTime.Now.Year) + Utils.UtilFormatacao.ZerosEsquerda(Convert.ToString(DateTime.Now.Month), 2);
 						}
@@ -216,10 +217,10 @@ namespace eSocialEmpregador.ViewModels
 					FolhaPagamento folhaPagamento = new FolhaPagamento();
 					folhaPagamento.FiltroCompetencias = resultado.FiltroCompetencias;
 
-					if (resultado.SubCodigo == 1)
+					if (resultado.SubCodigo == StatusRetornoServico.SUB_CODIGO_MSG_INFORMATIVA)
 					{
 						folhaPagamento.SubCodigo = resultado.SubCodigo;
-						folhaPagamento.Codigo = -1;
+						folhaPagamento.Codigo = StatusRetornoServico.ERRO_NEGOCIO;
 						folhaPagamento.Mensagem = resultado.Mensagem;
 						folhaPagamento.FiltroCompetencias.Competencia = folhaPagamento.FiltroCompetencias.Competencia ?? Convert.ToString(DateTime.Now.Year) + Utils.UtilFormatacao.ZerosEsquerda(Convert.ToString(DateTime.Now.Month), 2);
 					}

@@ -1,3 +1,4 @@
+using eSocialEmpregador.Constantes;
 using eSocialEmpregador.Dependencias;
 using eSocialeEmpregador.Servicos;
 using eSocialEmpregador.DadosLocais;
@@ -116,10 +117,10 @@ namespace eSocialEmpregador.ViewModels
                         // When SubCodigo is 1 the payroll is stored with Codigo -1 and the service
                         // message. If no competence is set, it is filled with the current year and
                         // month padded to two digits, for example 2 becomes "02".
-                        if (resultado.SubCodigo == 1)
+                        if (resultado.SubCodigo == StatusRetornoServico.SUB_CODIGO_MSG_INFORMATIVA)
                         {
                             folhaPagamento.SubCodigo = resultado.SubCodigo;
-                            folhaPagamento.Codigo = -1;
+                            folhaPagamento.Codigo = StatusRetornoServico.ERRO_NEGOCIO;
                             folhaPagamento.Mensagem = resultado.Mensagem;
                             folhaPagamento.FiltroCompetencias.Competencia = folhaPagamento.FiltroCompetencias.Competencia ?? Convert.ToString(DateTime.Now.Year) + eSocialEmpregador.Utils.UtilFormatacao.ZerosEsquerda(Convert.ToString(DateTime.Now.Month), 2);
                         }
