@@ -75,12 +75,12 @@ namespace eSocialEmpregador.ViewModels
         }
         #endregion
 
-        #region [ EXECUȚÃO ]
+        #region [ EXECUÇÃO ]
         public override void OnNavigatedTo(INavigationParameters parameters)
         {
             if (parameters != null && parameters.ContainsKey("AliasURLWebView"))
             {
-                var aux = (EnumWebView)parameters["AliasURLWebView"];
+                var aliasRecebido = (EnumWebView)parameters["AliasURLWebView"];
                 bool paramOrigemMenu = false;
 
                 if (parameters.ContainsKey("paramOrigemMenu"))
@@ -90,11 +90,11 @@ namespace eSocialEmpregador.ViewModels
 
                 // The non-short-circuit | evaluates both sides, but with booleans the result is
                 // the same as ||. A new alias or an entry from the menu forces a fresh load.
-                if (aux != aliasUrl | paramOrigemMenu)
+                if (aliasRecebido != aliasUrl | paramOrigemMenu)
                 {
                     primeiroAcesso = true;
                 }                   
-                aliasUrl = aux;
+                aliasUrl = aliasRecebido;
                 Title = (string)parameters["titleWebView"];
             }
             
