@@ -57,7 +57,7 @@ namespace eSocialEmpregador.ViewModels
             }
         }
         #endregion
-        #region [ EXECUȚÃO ]
+        #region [ EXECUÇÃO ]
         public override void OnNavigatedTo(INavigationParameters parameters)
         {
             try
@@ -69,7 +69,7 @@ namespace eSocialEmpregador.ViewModels
                     // The title is built from the competence string, whose first four characters
                     // are read as the year, so a string shorter than four characters throws and
                     // lands in the catch below.
-                    Title = "Folha de " +UtilData.converteMesFolha(competencia) +  " | " + competencia.Substring(0, 4); ;
+                    Title = "Folha de " +UtilData.converteMesFolha(competencia) +  " | " + competencia.Substring(0, 4);
                     var properties = new Dictionary<string, string>()
                     {
                         {"competencia",competencia },
