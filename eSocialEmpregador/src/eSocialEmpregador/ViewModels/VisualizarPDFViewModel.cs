@@ -47,9 +47,8 @@ namespace eSocialEmpregador.ViewModels
         private async Task CompartilharAsync()
         {
             // Reads the path again from the session at share time rather than using Caminho.
-            var caminhoPDF = _dadosSessao.ObterCaminhoPDF();
+            var filePath = _dadosSessao.ObterCaminhoPDF();
 
-            var filePath = caminhoPDF;
             var contentType = "application/pdf";
             var share = new ShareFile(filePath, contentType);
             var request = new ShareFileRequest(System.IO.Path.GetFileName(filePath), share);
@@ -65,11 +64,11 @@ namespace eSocialEmpregador.ViewModels
         {
             // An empty or null session path leaves Caminho unchanged rather than setting it to an
             // empty value.
-            var dae = _dadosSessao.ObterCaminhoPDF();
-            if (string.IsNullOrEmpty(dae))
+            var caminhoPDF = _dadosSessao.ObterCaminhoPDF();
+            if (string.IsNullOrEmpty(caminhoPDF))
                 return;
 
-            Caminho = dae;
+            Caminho = caminhoPDF;
         }
         /// <summary>
         /// Only on Android does reaching this page pop it straight away; other platforms stay on
