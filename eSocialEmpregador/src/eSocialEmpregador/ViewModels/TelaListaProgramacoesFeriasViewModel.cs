@@ -136,7 +136,7 @@ namespace eSocialEmpregador.ViewModels
                     // saved first.
                     _dadosSessao.SalvarInformacoesPeriodoAquisitivo(_periodoAquisitivoFerias);
                     AtualizarListaPeriodosFerias();
-                    carregarPeriodoAquisitivoAsync(_trabalhador);
+                    CarregarPeriodoAquisitivo(_trabalhador);
                 }
             }
             catch (Exception ex)
@@ -186,10 +186,10 @@ namespace eSocialEmpregador.ViewModels
             _trabalhador = _dadosSessao.ObterTrabalhadorSelecionado();
             NomeTrabalhador = _trabalhador.Nome;
 
-            carregarPeriodoAquisitivoAsync(_trabalhador);
+            CarregarPeriodoAquisitivo(_trabalhador);
         }
 
-        private void carregarPeriodoAquisitivoAsync(TrabalhadorResult trabalhador)
+        private void CarregarPeriodoAquisitivo(TrabalhadorResult trabalhador)
         {
             _periodoAquisitivoFerias = _dadosSessao.ObterInformacoesPeriodoAquisitivo();
             DataInicialPeriodoAquisitivo = _periodoAquisitivoFerias.InicioPeriodoAquisitivo.ToString("dd/MM/yyyy");
