@@ -249,7 +249,7 @@ namespace eSocialEmpregador.ViewModels
 			Title = "Folha de " + MesFolhaExtensoFormatado + " | " + AnoFolhaFormatado;
 
 			Empregado empregadoFolha;
-			eSocialeEmpregador.EntidadesSimplificadas.RubricaPagamentos _rubricaPagamentos;
+			eSocialeEmpregador.EntidadesSimplificadas.RubricaPagamentos rubricaPagamentos;
 			string descReduzida;
 
 			try
@@ -288,7 +288,7 @@ namespace eSocialEmpregador.ViewModels
 						// entirely.
 						if (rem.Rubrica.Tipo == TipoRubrica.Vencimento && (rem.Rubrica.ExibeInterface) && !rem.Rubrica.RubricaInformativa)
 						{
-							_rubricaPagamentos = new eSocialeEmpregador.EntidadesSimplificadas.RubricaPagamentos
+							rubricaPagamentos = new eSocialeEmpregador.EntidadesSimplificadas.RubricaPagamentos
 							{
 								TpRubrica = rem.Rubrica.Tipo,
 								DscRubrica = descReduzida.CompareTo("Erro") == 0 ? rem.Rubrica.Descricao : descReduzida,
@@ -296,12 +296,12 @@ namespace eSocialEmpregador.ViewModels
 								Codigo = rem.Rubrica.CodigoSped
 							};
 							empregadoFolha.VlrTotalVencimentos += rem.Valor;
-							empregadoFolha.ListaVencimentos.Add(_rubricaPagamentos);
+							empregadoFolha.ListaVencimentos.Add(rubricaPagamentos);
 							empregadoFolha.IsVisibleVencimento = true;
 						}
 						else if (rem.Rubrica.Tipo == TipoRubrica.Desconto && rem.Rubrica.ExibeInterface && !rem.Rubrica.RubricaInformativa)
 						{
-							_rubricaPagamentos = new eSocialeEmpregador.EntidadesSimplificadas.RubricaPagamentos
+							rubricaPagamentos = new eSocialeEmpregador.EntidadesSimplificadas.RubricaPagamentos
 							{
 								TpRubrica = rem.Rubrica.Tipo,
 								DscRubrica = descReduzida.CompareTo("Erro") == 0 ? rem.Rubrica.Descricao : descReduzida,
@@ -309,12 +309,12 @@ namespace eSocialEmpregador.ViewModels
 								Codigo = rem.Rubrica.CodigoSped
 							};
 							empregadoFolha.VlrTotalDescontos += rem.Valor;
-							empregadoFolha.ListaDescontos.Add(_rubricaPagamentos);
+							empregadoFolha.ListaDescontos.Add(rubricaPagamentos);
 							empregadoFolha.IsVisibleDesconto = true;
 						}
 						else if (rem.Rubrica.ExibeInterface && rem.Rubrica.RubricaInformativa)
 						{
-							_rubricaPagamentos = new eSocialeEmpregador.EntidadesSimplificadas.RubricaPagamentos
+							rubricaPagamentos = new eSocialeEmpregador.EntidadesSimplificadas.RubricaPagamentos
 							{
 								TpRubrica = rem.Rubrica.Tipo,
 								DscRubrica = descReduzida.CompareTo("Erro") == 0 ? rem.Rubrica.Descricao : descReduzida,
@@ -322,7 +322,7 @@ namespace eSocialEmpregador.ViewModels
 								Codigo = rem.Rubrica.CodigoSped
 							};
 							empregadoFolha.VlrTotalInformativa += rem.Valor;
-							empregadoFolha.ListaInformativa.Add(_rubricaPagamentos);
+							empregadoFolha.ListaInformativa.Add(rubricaPagamentos);
 							empregadoFolha.IsVisibleInformativa = true;
 						}
 					}
