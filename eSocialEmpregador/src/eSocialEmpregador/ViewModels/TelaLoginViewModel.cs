@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using eSocialEmpregador.Command;
+using eSocialEmpregador.Constantes;
 using eSocialEmpregador.DadosLocais;
 using eSocialEmpregador.Dependencias;
 using eSocialEmpregador.Entidades;
@@ -87,13 +88,13 @@ namespace eSocialEmpregador.ViewModels
 				// The second URI is the callback scheme the browser must redirect to for the
 				// authenticator to return; it has to match the scheme the app registers.
 				WebAuthenticatorResult authResult = await WebAuthenticator.AuthenticateAsync(new Uri(AppSettings.URL_LOGIN_GOVBR), new Uri("appesocial://aut"));
-				string accessToken = "";
+				string code = "";
 				// The authorization code arrives under the "code" key. If the key is absent,
-				// TryGetValue sets accessToken to null, and the next step treats null as an empty
+				// TryGetValue sets code to null, and the next step treats null as an empty
 				// code.
-				authResult?.Properties.TryGetValue("code", out accessToken);
+				authResult?.Properties.TryGetValue("code", out code);
 
-				await LoginGovBrBrowserAsync(accessToken);
+				await LoginGovBrBrowserAsync(code);
 			}
 			catch (TaskCanceledException)
 			{
@@ -131,9 +132,9 @@ namespace eSocialEmpregador.ViewModels
 						// With SubCodigo 1 the sheet is stored with Codigo -1 and the server
 						// message. When the server sends no period, the current month is used as
 						// yyyyMM, e.g. March 2024 gives "2024" + "03" = "202403".
-						if (resultado.SubCodigo == 1) {
+						if (resultado.SubCodigo == StatusRetornoServico.SUB_CODIGO_MSG_INFORMATIVA) {
 							folhaPagamento.SubCodigo = resultado.SubCodigo;
-							folhaPagamento.Codigo = -1;
+							folhaPagamento.Codigo = StatusRetornoServico.ERRO_NEGOCIO;
 							folhaPagamento.Mensagem = resultado.Mensagem;
 							folhaPagamento.FiltroCompetencias.Competencia = folhaPagamento.FiltroCompetencias.Competencia ?? Convert.ToString(DateTime.Now.Year) + Utils.UtilFormatacao.ZerosEsquerda(Convert.ToString(DateTime.Now.Month), 2);
 						}
@@ -216,10 +217,10 @@ namespace eSocialEmpregador.ViewModels
 					FolhaPagamento folhaPagamento = new FolhaPagamento();
 					folhaPagamento.FiltroCompetencias = resultado.FiltroCompetencias;
 
-					if (resultado.SubCodigo == 1)
+					if (resultado.SubCodigo == StatusRetornoServico.SUB_CODIGO_MSG_INFORMATIVA)
 					{
 						folhaPagamento.SubCodigo = resultado.SubCodigo;
-						folhaPagamento.Codigo = -1;
+						folhaPagamento.Codigo = StatusRetornoServico.ERRO_NEGOCIO;
 						folhaPagamento.Mensagem = resultado.Mensagem;
 						folhaPagamento.FiltroCompetencias.Competencia = folhaPagamento.FiltroCompetencias.Competencia ?? Convert.ToString(DateTime.Now.Year) + Utils.UtilFormatacao.ZerosEsquerda(Convert.ToString(DateTime.Now.Month), 2);
 					}
