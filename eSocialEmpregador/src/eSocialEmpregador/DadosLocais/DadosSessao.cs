@@ -16,7 +16,7 @@ namespace eSocialEmpregador.DadosLocais
     public class DadosSessao : IDadosSessao
     {
         private string codigoDeBarrasPDF;
-        private string caminhPDF;
+        private string caminhoPDF;
         private ReajusteSalarioTrabalhador reajusteSalario;
         private int empregadoSelecionadoCarrousel;
         private string _versaoXmlMock;
@@ -41,12 +41,12 @@ namespace eSocialEmpregador.DadosLocais
 
         public string ObterCaminhoPDF()
         {
-            return caminhPDF;
+            return caminhoPDF;
         }
 
         public void SalvarCaminhoPDF(string caminho)
         {
-            caminhPDF = caminho;
+            caminhoPDF = caminho;
         }
 
         public ReajusteSalarioTrabalhador ObterReajusteSalario()

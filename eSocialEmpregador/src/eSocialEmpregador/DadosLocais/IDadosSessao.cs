@@ -56,7 +56,7 @@ namespace eSocialEmpregador.DadosLocais
         /// </summary>
         void SalvarIsBusy(bool busy);
         bool ObterExibirMensagemFerias();
-        void SalvarExibirMensagemFerias(bool busy);
+        void SalvarExibirMensagemFerias(bool exibirMensagem);
         /// <summary>
         /// Records which login path was used, so later steps such as logout or re-login can follow
         /// the same path.
