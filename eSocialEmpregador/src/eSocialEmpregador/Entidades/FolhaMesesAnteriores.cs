@@ -1,3 +1,4 @@
+using ESocial.Web.Servicos.Entidades;
 using ESocial.Web.Servicos.Entidades.Result;
 using eSocialEmpregador.Utils;
 
@@ -14,7 +15,7 @@ namespace eSocialEmpregador.Entidades
         /// Same rule as FolhaPagamento: no alert for a closed payroll (4) or one without
         /// information (1).
         /// </summary>
-        public bool HabilitaIconeSituacaoAlerta => Situacao != 4 && Situacao != 1;
+        public bool HabilitaIconeSituacaoAlerta => Situacao != (int)EnumSituacaoFolha.Encerrado && Situacao != (int)EnumSituacaoFolha.SemInformacao;
 
         public string StatusFormatado => SituacaoTexto ?? RetornaSituacao(Situacao);
 

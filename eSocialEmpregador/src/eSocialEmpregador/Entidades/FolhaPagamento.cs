@@ -120,7 +120,7 @@ namespace eSocialEmpregador.Entidades
         /// </summary>
         public Color RecuperaCorPorPlataforma(string recurso)
         {
-            return (Color)(OnPlatform<Color>)Application.Current.Resources[recurso];
+            return (OnPlatform<Color>)Application.Current.Resources[recurso];
         }
 
         /// <summary>
@@ -165,7 +165,7 @@ namespace eSocialEmpregador.Entidades
 
         private string ObterTextoBotaoEncerrar(int situacao)
         {
-            if (situacao == 4)
+            if (situacao == (int)EnumSituacaoFolha.Encerrado)
             {
                 return "Guia de pagamento";
             }
@@ -176,7 +176,7 @@ namespace eSocialEmpregador.Entidades
 
         private bool FolhaEncerrada(int situacao)
         {
-            if (situacao == 4)
+            if (situacao == (int)EnumSituacaoFolha.Encerrado)
             {
                 return true;
             }
@@ -194,9 +194,9 @@ namespace eSocialEmpregador.Entidades
         {
 
 
-            if (situacao == 4
-                || situacao == 1
-                || situacao == 2) //"ENCERRADA", "SEM INFORMAÇÃO" ou "PENDENTE"
+            if (situacao == (int)EnumSituacaoFolha.Encerrado
+                || situacao == (int)EnumSituacaoFolha.SemInformacao
+                || situacao == (int)EnumSituacaoFolha.Pendente) //"ENCERRADA", "SEM INFORMAÇÃO" ou "PENDENTE"
             {
                 return RecuperaCorPorPlataforma("CorVerdeEscuroTituloBotao"); ;
             }
@@ -212,8 +212,8 @@ namespace eSocialEmpregador.Entidades
         /// </summary>
         private Xamarin.Forms.Color CorDoAlertaSituacao(int situacao)
         {
-            if (situacao == 4
-               || situacao == 1) //"ENCERRADA" ou "SEM INFORMAÇÃO"
+            if (situacao == (int)EnumSituacaoFolha.Encerrado
+               || situacao == (int)EnumSituacaoFolha.SemInformacao) //"ENCERRADA" ou "SEM INFORMAÇÃO"
             {
                 return RecuperaCorPorPlataforma("CorVerdeEscuroTituloBotao"); ;
             }
@@ -229,8 +229,8 @@ namespace eSocialEmpregador.Entidades
         /// </summary>
         private bool AlertaSituacao(int situacao)
         {
-            if (situacao == 4
-               || situacao == 1) //"ENCERRADA" ou "SEM INFORMAÇÃO"
+            if (situacao == (int)EnumSituacaoFolha.Encerrado
+               || situacao == (int)EnumSituacaoFolha.SemInformacao) //"ENCERRADA" ou "SEM INFORMAÇÃO"
             {
                 return false;
             }
