@@ -52,22 +52,19 @@ namespace eSocialEmpregador.Utils
         public static bool IsDate(string date)
         {
             var culture = CultureInfo.InvariantCulture;
-            var dt = DateTime.TryParseExact(date, @"dd/MM/yyyy",
+            return DateTime.TryParseExact(date, @"dd/MM/yyyy",
                 culture,
                 DateTimeStyles.None,
                 out DateTime dataConvertida);
-
-            return dt;
         }
 
         public static bool IsDateTime(string date, out DateTime dataConvertida)
         {
             var culture = CultureInfo.InvariantCulture;
-            var dt = DateTime.TryParseExact(date, @"dd/MM/yyyy HH:mm:ss",
+            return DateTime.TryParseExact(date, @"dd/MM/yyyy HH:mm:ss",
                 culture,
                 DateTimeStyles.None,
                 out dataConvertida);
-            return dt;
         }
 
         /// <summary>
