@@ -75,8 +75,8 @@ namespace eSocialEmpregador.ArmazenamentoLocal
         {
             var textWriter = new StringWriter();
             serializer.Serialize(textWriter, dadosMock);
-            var retorno = textWriter.ToString();
-            _dadosArquivos.SalvarArquivoTexto(nomeArquivoMock, retorno);
+            var conteudoArquivo = textWriter.ToString();
+            _dadosArquivos.SalvarArquivoTexto(nomeArquivoMock, conteudoArquivo);
         }
     }
 }
