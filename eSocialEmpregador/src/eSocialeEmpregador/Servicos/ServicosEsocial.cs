@@ -1,6 +1,7 @@
 using eSocialeEmpregador.Enums;
 using eSocialEmpregador;
 using eSocialEmpregador.ArmazenamentoLocal;
+using eSocialEmpregador.Constantes;
 using eSocialEmpregador.DadosLocais;
 using eSocialEmpregador.Dependencias;
 using eSocialEmpregador.Entidades;
@@ -406,7 +407,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 DependencyService.Get<IAnalyticsService>().LogException(ex);
                 DependencyService.Get<IAnalyticsService>().LogErro($"Erro {nomeMetodo} (ERRO GERAL - TIMEOUT)");
-                return 99;
+                return StatusRetornoServico.ERRO_GERAL;
             }
             else if (ex is Flurl.Http.FlurlHttpException flurlEx)
             {
@@ -415,7 +416,7 @@ namespace eSocialeEmpregador.Servicos
             else
             {
                 DependencyService.Get<IAnalyticsService>().LogErro($"Erro {nomeMetodo} (ERRO GERAL) : {ex.Message}");
-                return 99;
+                return StatusRetornoServico.ERRO_GERAL;
             }
         }
 
@@ -433,11 +434,11 @@ namespace eSocialeEmpregador.Servicos
                 if (httpStatus.Equals(HttpStatusCode.Unauthorized) ||
                     httpStatus.Equals(HttpStatusCode.Forbidden))
                 {
-                    return 2;
+                    return StatusRetornoServico.SESSAO_EXPIRADA;
                 }
                 else if (httpStatus.Equals(HttpStatusCode.NotFound))
                 {
-                    return 9999;
+                    return StatusRetornoServico.NENHUMA_INFORMACAO_ENCONTRADA;
                 }
                 else
                 {
@@ -465,7 +466,7 @@ namespace eSocialeEmpregador.Servicos
                 DependencyService.Get<IAnalyticsService>().LogException(flurlEx);
             }
 
-            return 99;
+            return StatusRetornoServico.ERRO_GERAL;
         }
 
 
