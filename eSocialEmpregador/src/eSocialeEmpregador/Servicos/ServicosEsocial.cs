@@ -174,7 +174,7 @@ namespace eSocialeEmpregador.Servicos
                 // when it shows the error.
                 return new AutenticarResult(ni)
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -245,7 +245,7 @@ namespace eSocialeEmpregador.Servicos
 
                 return new LoginFolhaResult(ni)
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -309,7 +309,7 @@ namespace eSocialeEmpregador.Servicos
 
                 return new LoginFolhaResult("")
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -373,7 +373,7 @@ namespace eSocialeEmpregador.Servicos
 
                 return new LoginFolhaResult("")
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -512,7 +512,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new FolhaPagamento()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -562,7 +562,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new FolhaPagamento()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -614,7 +614,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new RdocResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -686,7 +686,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new FechamentoFolhaResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -741,7 +741,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new ReciboFolhaResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -793,7 +793,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new FiltroInformeRendimentosResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -859,7 +859,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new ReciboFolhaResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -910,7 +910,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new FolhaPagamento()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -955,7 +955,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new ListarCompetenciaResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1007,7 +1007,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new ListarCompetenciaResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1070,7 +1070,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new AlterarSalarioResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1118,7 +1118,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new AlterarSalarioResult
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1167,7 +1167,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new ReabrirFolhaResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1214,7 +1214,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new ListarTrabalhadorResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1264,7 +1264,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new InformacoesPeriodoAquisitivoResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1324,7 +1324,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new ModelResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1373,7 +1373,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new ReciboFeriasResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1423,7 +1423,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new ModelResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1472,7 +1472,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new ReciboFeriasResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1520,7 +1520,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new ReciboFeriasResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1568,7 +1568,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new ModelResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1620,7 +1620,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new TokenWebviewResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
