@@ -442,7 +442,7 @@ namespace eSocialeEmpregador.Servicos
                 }
                 else
                 {
-                    var valoresLoop = new Dictionary<string, string>
+                    var valoresEvento = new Dictionary<string, string>
                     {
                         { "httpStatusErro", httpStatus.ToString() },
                         { "flurlEx.Message", flurlEx.Message }
@@ -450,18 +450,18 @@ namespace eSocialeEmpregador.Servicos
 
                     // For example, a 500 from ObterFolhaAsync produces the event
                     // "API_Erro_ObterFolhaAsync", carrying the status and the message.
-                    DependencyService.Get<IAnalyticsService>().SendEvent($"API_Erro_{nomeMetodo}", valoresLoop);
+                    DependencyService.Get<IAnalyticsService>().SendEvent($"API_Erro_{nomeMetodo}", valoresEvento);
                     DependencyService.Get<IAnalyticsService>().LogErro($"Erro {nomeMetodo} (HTTP {(int)httpStatus.Value}) : {flurlEx.Message}");
                     DependencyService.Get<IAnalyticsService>().LogException(flurlEx);
                 }
             }
             else
             {
-                var valoresLoop = new Dictionary<string, string>
+                var valoresEvento = new Dictionary<string, string>
                 {
                     { "flurlEx.Message", flurlEx.Message }
                 };
-                DependencyService.Get<IAnalyticsService>().SendEvent($"API_Erro_{nomeMetodo}", valoresLoop);
+                DependencyService.Get<IAnalyticsService>().SendEvent($"API_Erro_{nomeMetodo}", valoresEvento);
                 DependencyService.Get<IAnalyticsService>().LogErro($"Erro {nomeMetodo} (FlurlHttpException) : {flurlEx.Message}");
                 DependencyService.Get<IAnalyticsService>().LogException(flurlEx);
             }
@@ -1057,12 +1057,12 @@ namespace eSocialeEmpregador.Servicos
                     return response;
 
                 //Tratativa de precisão das casas decimais.
-                string temp = response.ReajusteSalarioTrabalhador.ValorSalarioAntesAlteracao.ToString();
-                if (temp.EndsWith(".0") || temp.EndsWith(",0"))
+                string textoSalario = response.ReajusteSalarioTrabalhador.ValorSalarioAntesAlteracao.ToString();
+                if (textoSalario.EndsWith(".0") || textoSalario.EndsWith(",0"))
                 {
-                    temp += "0";
+                    textoSalario += "0";
                 }  
-                response.ReajusteSalarioTrabalhador.ValorSalarioAntesAlteracao =  decimal.Parse(temp);
+                response.ReajusteSalarioTrabalhador.ValorSalarioAntesAlteracao =  decimal.Parse(textoSalario);
 
                 return response;
             }
