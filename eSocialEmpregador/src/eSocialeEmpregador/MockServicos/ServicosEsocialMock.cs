@@ -247,9 +247,9 @@ namespace eSocialeEmpregador.MockServicos
                     // list stays empty.
                     for (int i = 1; i <= ser.RetornoServicoMock.ArrayOfParametroCompostoMock.Count() - 1; i++)
                     {
-                        var arrayInscricaoMunicipal = ser.RetornoServicoMock.ArrayOfParametroCompostoMock[i];
+                        var arrayTrabalhador = ser.RetornoServicoMock.ArrayOfParametroCompostoMock[i];
                         TrabalhadorFolha empregadoFolha = new TrabalhadorFolha();
-                        foreach (ParametroMock parteParametro in arrayInscricaoMunicipal.ArrayOfParametroMock)
+                        foreach (ParametroMock parteParametro in arrayTrabalhador.ArrayOfParametroMock)
                         {
                             if (parteParametro.NomeParametro.CompareTo("NomeEmpregado") == 0)
                             {
@@ -580,9 +580,9 @@ namespace eSocialeEmpregador.MockServicos
                         // With fewer than three composites the worker list is empty.
                         for (int i = 2; i <= ser.RetornoServicoMock.ArrayOfParametroCompostoMock.Count() - 1; i++)
                         {
-                            var arrayInscricaoMunicipal = ser.RetornoServicoMock.ArrayOfParametroCompostoMock[i];
+                            var arrayTrabalhador = ser.RetornoServicoMock.ArrayOfParametroCompostoMock[i];
                             TrabalhadorFolha empregadoFolha = new TrabalhadorFolha();
-                            foreach (ParametroMock parteParametro in arrayInscricaoMunicipal.ArrayOfParametroMock)
+                            foreach (ParametroMock parteParametro in arrayTrabalhador.ArrayOfParametroMock)
                             {
                                 if (parteParametro.NomeParametro.CompareTo("NomeEmpregado") == 0)
                                 {
@@ -742,9 +742,9 @@ namespace eSocialeEmpregador.MockServicos
                     // With fewer than three composites the worker list is empty.
                     for (int i = 2; i <= ser.RetornoServicoMock.ArrayOfParametroCompostoMock.Count() - 1; i++)
                     {
-                        var arrayInscricaoMunicipal = ser.RetornoServicoMock.ArrayOfParametroCompostoMock[i];
+                        var arrayTrabalhador = ser.RetornoServicoMock.ArrayOfParametroCompostoMock[i];
                         TrabalhadorFolha empregadoFolha = new TrabalhadorFolha();
-                        foreach (ParametroMock parteParametro in arrayInscricaoMunicipal.ArrayOfParametroMock)
+                        foreach (ParametroMock parteParametro in arrayTrabalhador.ArrayOfParametroMock)
                         {
                             if (parteParametro.NomeParametro.CompareTo("NomeEmpregado") == 0)
                             {
@@ -939,9 +939,9 @@ namespace eSocialeEmpregador.MockServicos
                         // composite gives an empty list.
                         for (int i = 1; i <= ser.RetornoServicoMock.ArrayOfParametroCompostoMock.Count() - 1; i++)
                         {
-                            var arrayInscricaoMunicipal = ser.RetornoServicoMock.ArrayOfParametroCompostoMock[i];
+                            var arrayPeriodoFerias = ser.RetornoServicoMock.ArrayOfParametroCompostoMock[i];
                             PeriodoFeriasResult periodoFerias = new PeriodoFeriasResult();
-                            foreach (ParametroMock parteParametro in arrayInscricaoMunicipal.ArrayOfParametroMock)
+                            foreach (ParametroMock parteParametro in arrayPeriodoFerias.ArrayOfParametroMock)
                             {
                                 if (parteParametro.NomeParametro.CompareTo("InicioPeriodoFerias") == 0)
                                 {
