@@ -6,6 +6,7 @@ using ESocial.Web.Servicos.Entidades.Result;
 using eSocialeEmpregador.Helpers;
 using eSocialeEmpregador.Servicos;
 using eSocialEmpregador.ArmazenamentoLocal;
+using eSocialEmpregador.Constantes;
 using eSocialEmpregador.DadosLocais;
 using eSocialEmpregador.Entidades;
 using eSocialEmpregador.Utils;
@@ -169,7 +170,7 @@ namespace eSocialeEmpregador.MockServicos
             if (!encontrouCenario)
             {
                 // -1 with Logado 0 is the answer for sign-in data that matches no scenario.
-                retorno.Codigo = -1;
+                retorno.Codigo = StatusRetornoServico.ERRO_NEGOCIO;
                 retorno.Logado = 0;
                 retorno.Mensagem = "Erro geral no MOCK";
 
@@ -200,7 +201,7 @@ namespace eSocialeEmpregador.MockServicos
                 return new FolhaPagamento
                 {
                     Mensagem = "Erro geral no MOCK",
-                    Codigo = -1
+                    Codigo = StatusRetornoServico.ERRO_NEGOCIO
                 };
             }
 
@@ -286,7 +287,7 @@ namespace eSocialeEmpregador.MockServicos
                 if (encontrouCenario)
                 {
                     // Codigo is always 1 on a match; the data set cannot set it for this service.
-                    retorno.Codigo = 1;
+                    retorno.Codigo = StatusRetornoServico.CHAMADA_OK;
 
                     break;
                 }
@@ -295,7 +296,7 @@ namespace eSocialeEmpregador.MockServicos
             if (!encontrouCenario)
             {
                 // 9999 is returned when the data set has no FolhaPagamento scenario.
-                retorno.Codigo = 9999;
+                retorno.Codigo = StatusRetornoServico.NENHUMA_INFORMACAO_ENCONTRADA;
                 retorno.Mensagem = "Erro geral no MOCK";
 
                 return retorno;
@@ -400,7 +401,7 @@ namespace eSocialeEmpregador.MockServicos
                     // scenario has no AnoInforme at all, a single group with Ano 0 is added.
                     retorno.FiltroPesquisa.ListaTrabalhadorAno.Add(trabalhadorAnoInformeRendimentos);
 
-                    retorno.Codigo = 1;
+                    retorno.Codigo = StatusRetornoServico.CHAMADA_OK;
 
                     // Only the first InformeRendimento scenario is used. Its input years are not
                     // compared with anything.
@@ -415,7 +416,7 @@ namespace eSocialeEmpregador.MockServicos
 
             if (!encontrouCenario)
             {
-                retorno.Codigo = 9999;
+                retorno.Codigo = StatusRetornoServico.NENHUMA_INFORMACAO_ENCONTRADA;
                 // The message text here differs from the other services by a trailing ")".
                 retorno.Mensagem = "Erro geral no MOCK)";
 
@@ -491,7 +492,7 @@ namespace eSocialeEmpregador.MockServicos
                 return new LoginFolhaResult(ni)
                 {
                     Mensagem = "Erro geral no MOCK",
-                    Codigo = -1
+                    Codigo = StatusRetornoServico.ERRO_NEGOCIO
                 };
             }
 
@@ -617,7 +618,7 @@ namespace eSocialeEmpregador.MockServicos
                 {
                     // A Codigo read from composite 0 stands; without one, a match reports 1.
                     if (retorno.Codigo == 0)
-                        retorno.Codigo = 1;
+                        retorno.Codigo = StatusRetornoServico.CHAMADA_OK;
 
                     break;
                 }
@@ -625,7 +626,7 @@ namespace eSocialeEmpregador.MockServicos
 
             if (!encontrouCenario)
             {
-                retorno.Codigo = 9999;
+                retorno.Codigo = StatusRetornoServico.NENHUMA_INFORMACAO_ENCONTRADA;
                 retorno.Mensagem = "Erro geral no MOCK";
 
                 return retorno;
@@ -651,7 +652,7 @@ namespace eSocialeEmpregador.MockServicos
                 return new LoginFolhaResult(niMock)
                 {
                     Mensagem = "Erro geral no MOCK",
-                    Codigo = -1
+                    Codigo = StatusRetornoServico.ERRO_NEGOCIO
                 };
             }
 
@@ -778,7 +779,7 @@ namespace eSocialeEmpregador.MockServicos
                 {
                     // A Codigo read from composite 0 stands; without one, a match reports 1.
                     if (retorno.Codigo == 0)
-                        retorno.Codigo = 1;
+                        retorno.Codigo = StatusRetornoServico.CHAMADA_OK;
 
                     break;
                 }
@@ -786,7 +787,7 @@ namespace eSocialeEmpregador.MockServicos
 
             if (!encontrouCenario)
             {
-                retorno.Codigo = 9999;
+                retorno.Codigo = StatusRetornoServico.NENHUMA_INFORMACAO_ENCONTRADA;
                 retorno.Mensagem = "Erro geral no MOCK";
 
                 return retorno;
@@ -807,7 +808,7 @@ namespace eSocialeEmpregador.MockServicos
                 return new ListarTrabalhadorResult
                 {
                     Mensagem = "Erro geral no MOCK",
-                    Codigo = -1
+                    Codigo = StatusRetornoServico.ERRO_NEGOCIO
                 };
             }
 
@@ -847,7 +848,7 @@ namespace eSocialeEmpregador.MockServicos
 
                 if (encontrouCenario)
                 {
-                    retorno.Codigo = 1;
+                    retorno.Codigo = StatusRetornoServico.CHAMADA_OK;
 
                     break;
                 }
@@ -855,7 +856,7 @@ namespace eSocialeEmpregador.MockServicos
 
             if (!encontrouCenario)
             {
-                retorno.Codigo = 9999;
+                retorno.Codigo = StatusRetornoServico.NENHUMA_INFORMACAO_ENCONTRADA;
                 retorno.Mensagem = "Erro geral no MOCK";
 
                 return retorno;
@@ -880,7 +881,7 @@ namespace eSocialeEmpregador.MockServicos
                 return new InformacoesPeriodoAquisitivoResult
                 {
                     Mensagem = "Erro geral no MOCK",
-                    Codigo = -1
+                    Codigo = StatusRetornoServico.ERRO_NEGOCIO
                 };
             }
 
@@ -981,14 +982,14 @@ namespace eSocialeEmpregador.MockServicos
 
                 if (encontrouCenario)
                 {
-                    retorno.Codigo = 1;
+                    retorno.Codigo = StatusRetornoServico.CHAMADA_OK;
                     break;
                 }
             }
 
             if (!encontrouCenario)
             {
-                retorno.Codigo = 9999;
+                retorno.Codigo = StatusRetornoServico.NENHUMA_INFORMACAO_ENCONTRADA;
                 retorno.Mensagem = "Erro geral no MOCK";
 
                 return retorno;
@@ -1017,7 +1018,7 @@ namespace eSocialeEmpregador.MockServicos
                 return new ModelResult
                 {
                     Mensagem = "Erro geral no MOCK",
-                    Codigo = -1
+                    Codigo = StatusRetornoServico.ERRO_NEGOCIO
                 };
             }
 
@@ -1075,7 +1076,7 @@ namespace eSocialeEmpregador.MockServicos
                         }
 
                         // The parsed Codigo is replaced, so a match always reports 1.
-                        retorno.Codigo = 1;
+                        retorno.Codigo = StatusRetornoServico.CHAMADA_OK;
                         retorno.Mensagem = "";
                     }
                 }
@@ -1084,7 +1085,7 @@ namespace eSocialeEmpregador.MockServicos
                 // scenarios no longer reset the code to 9999.
                 if (!encontrouCenario)
                 {
-                    retorno.Codigo = 9999;
+                    retorno.Codigo = StatusRetornoServico.NENHUMA_INFORMACAO_ENCONTRADA;
                     retorno.Mensagem = "Erro geral no MOCK";
                 }
             }
@@ -1106,7 +1107,7 @@ namespace eSocialeEmpregador.MockServicos
                 return new ReciboFeriasResult
                 {
                     Mensagem = "Erro geral no MOCK",
-                    Codigo = -1
+                    Codigo = StatusRetornoServico.ERRO_NEGOCIO
                 };
             }
 
@@ -1143,7 +1144,7 @@ namespace eSocialeEmpregador.MockServicos
                         }
                         // A match always reports 1 and "Sucesso!", whatever Codigo the data set
                         // gives.
-                        retorno.Codigo = 1;
+                        retorno.Codigo = StatusRetornoServico.CHAMADA_OK;
                         retorno.Mensagem = "Sucesso!";
                     }
                 }
@@ -1152,7 +1153,7 @@ namespace eSocialeEmpregador.MockServicos
                 // undo the match because encontrouCenario stays true.
                 if (!encontrouCenario)
                 {
-                    retorno.Codigo = 9999;
+                    retorno.Codigo = StatusRetornoServico.NENHUMA_INFORMACAO_ENCONTRADA;
                     retorno.Mensagem = "Erro geral no MOCK";
                 }
             }
@@ -1174,7 +1175,7 @@ namespace eSocialeEmpregador.MockServicos
                 return new ModelResult
                 {
                     Mensagem = "Erro geral no MOCK",
-                    Codigo = -1
+                    Codigo = StatusRetornoServico.ERRO_NEGOCIO
                 };
             }
 
@@ -1206,14 +1207,14 @@ namespace eSocialeEmpregador.MockServicos
                             }
                         }
                         // A match always reports 1, overriding the parsed Codigo.
-                        retorno.Codigo = 1;
+                        retorno.Codigo = StatusRetornoServico.CHAMADA_OK;
                         retorno.Mensagem = "";
                     }
                 }
 
                 if (!encontrouCenario)
                 {
-                    retorno.Codigo = 9999;
+                    retorno.Codigo = StatusRetornoServico.NENHUMA_INFORMACAO_ENCONTRADA;
                     retorno.Mensagem = "Erro geral no MOCK";
                 }
             }
@@ -1264,7 +1265,7 @@ namespace eSocialeEmpregador.MockServicos
                             }
                         }
 
-                        retorno.Codigo = 1;
+                        retorno.Codigo = StatusRetornoServico.CHAMADA_OK;
                         retorno.Mensagem = "";
                     }
                     else
@@ -1272,7 +1273,7 @@ namespace eSocialeEmpregador.MockServicos
                         // A scenario was found but its value did not match, so the method answers
                         // 9999 with a message that differs from the one used when no scenario
                         // exists.
-                        retorno.Codigo = 9999;
+                        retorno.Codigo = StatusRetornoServico.NENHUMA_INFORMACAO_ENCONTRADA;
                         retorno.Mensagem = "Cenário não localizado no mock";
                     }
 
@@ -1287,7 +1288,7 @@ namespace eSocialeEmpregador.MockServicos
 
             if (!encontrouCenario)
             {
-                retorno.Codigo = 9999;
+                retorno.Codigo = StatusRetornoServico.NENHUMA_INFORMACAO_ENCONTRADA;
                 retorno.Mensagem = "Erro geral no MOCK";
             }
 
