@@ -19,8 +19,7 @@ namespace eSocialeEmpregador.MockServicos
             var assembly = typeof(FabricaServicos).GetTypeInfo().Assembly;
             // The type is looked up by full name in this assembly only. CreateInstance returns
             // null when no such type exists, so this method then returns null.
-            object o = assembly.CreateInstance(NomeClasseConcreta);
-            return (IServicosEsocial)o;
+            return (IServicosEsocial)assembly.CreateInstance(NomeClasseConcreta);
         }
 
         #endregion Methods
