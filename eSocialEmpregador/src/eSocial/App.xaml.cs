@@ -6,6 +6,7 @@ using Prism.DryIoc;
 using Prism.Ioc;
 using Prism.Navigation;
 using eSocialEmpregador.ArmazenamentoLocal;
+using eSocialEmpregador.Constantes;
 using eSocialEmpregador.DadosLocais;
 using eSocialEmpregador.Servicos;
 using eSocialEmpregador.Utils;
@@ -55,7 +56,7 @@ namespace eSocial
 
                            NavigationParameters parametros = new NavigationParameters();
 
-                           parametros.Add("DeepLinkToken", token);
+                           parametros.Add(ConstantesSistema.PARAM_DEEP_LINK_TOKEN, token);
 
                            // The absolute URI resets the stack, making the login screen the new
                            // root.
