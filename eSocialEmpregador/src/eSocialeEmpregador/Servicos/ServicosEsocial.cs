@@ -1,6 +1,7 @@
 using eSocialeEmpregador.Enums;
 using eSocialEmpregador;
 using eSocialEmpregador.ArmazenamentoLocal;
+using eSocialEmpregador.Constantes;
 using eSocialEmpregador.DadosLocais;
 using eSocialEmpregador.Dependencias;
 using eSocialEmpregador.Entidades;
@@ -173,7 +174,7 @@ namespace eSocialeEmpregador.Servicos
                 // when it shows the error.
                 return new AutenticarResult(ni)
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -244,7 +245,7 @@ namespace eSocialeEmpregador.Servicos
 
                 return new LoginFolhaResult(ni)
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -308,7 +309,7 @@ namespace eSocialeEmpregador.Servicos
 
                 return new LoginFolhaResult("")
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -372,7 +373,7 @@ namespace eSocialeEmpregador.Servicos
 
                 return new LoginFolhaResult("")
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -406,7 +407,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 DependencyService.Get<IAnalyticsService>().LogException(ex);
                 DependencyService.Get<IAnalyticsService>().LogErro($"Erro {nomeMetodo} (ERRO GERAL - TIMEOUT)");
-                return 99;
+                return StatusRetornoServico.ERRO_GERAL;
             }
             else if (ex is Flurl.Http.FlurlHttpException flurlEx)
             {
@@ -415,7 +416,7 @@ namespace eSocialeEmpregador.Servicos
             else
             {
                 DependencyService.Get<IAnalyticsService>().LogErro($"Erro {nomeMetodo} (ERRO GERAL) : {ex.Message}");
-                return 99;
+                return StatusRetornoServico.ERRO_GERAL;
             }
         }
 
@@ -433,15 +434,15 @@ namespace eSocialeEmpregador.Servicos
                 if (httpStatus.Equals(HttpStatusCode.Unauthorized) ||
                     httpStatus.Equals(HttpStatusCode.Forbidden))
                 {
-                    return 2;
+                    return StatusRetornoServico.SESSAO_EXPIRADA;
                 }
                 else if (httpStatus.Equals(HttpStatusCode.NotFound))
                 {
-                    return 9999;
+                    return StatusRetornoServico.NENHUMA_INFORMACAO_ENCONTRADA;
                 }
                 else
                 {
-                    var valoresLoop = new Dictionary<string, string>
+                    var valoresEvento = new Dictionary<string, string>
                     {
                         { "httpStatusErro", httpStatus.ToString() },
                         { "flurlEx.Message", flurlEx.Message }
@@ -449,23 +450,23 @@ namespace eSocialeEmpregador.Servicos
 
                     // For example, a 500 from ObterFolhaAsync produces the event
                     // "API_Erro_ObterFolhaAsync", carrying the status and the message.
-                    DependencyService.Get<IAnalyticsService>().SendEvent($"API_Erro_{nomeMetodo}", valoresLoop);
+                    DependencyService.Get<IAnalyticsService>().SendEvent($"API_Erro_{nomeMetodo}", valoresEvento);
                     DependencyService.Get<IAnalyticsService>().LogErro($"Erro {nomeMetodo} (HTTP {(int)httpStatus.Value}) : {flurlEx.Message}");
                     DependencyService.Get<IAnalyticsService>().LogException(flurlEx);
                 }
             }
             else
             {
-                var valoresLoop = new Dictionary<string, string>
+                var valoresEvento = new Dictionary<string, string>
                 {
                     { "flurlEx.Message", flurlEx.Message }
                 };
-                DependencyService.Get<IAnalyticsService>().SendEvent($"API_Erro_{nomeMetodo}", valoresLoop);
+                DependencyService.Get<IAnalyticsService>().SendEvent($"API_Erro_{nomeMetodo}", valoresEvento);
                 DependencyService.Get<IAnalyticsService>().LogErro($"Erro {nomeMetodo} (FlurlHttpException) : {flurlEx.Message}");
                 DependencyService.Get<IAnalyticsService>().LogException(flurlEx);
             }
 
-            return 99;
+            return StatusRetornoServico.ERRO_GERAL;
         }
 
 
@@ -511,7 +512,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new FolhaPagamento()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -561,7 +562,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new FolhaPagamento()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -613,7 +614,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new RdocResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -685,7 +686,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new FechamentoFolhaResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -740,7 +741,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new ReciboFolhaResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -792,7 +793,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new FiltroInformeRendimentosResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -858,7 +859,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new ReciboFolhaResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -909,7 +910,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new FolhaPagamento()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -954,7 +955,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new ListarCompetenciaResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1006,7 +1007,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new ListarCompetenciaResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1056,12 +1057,12 @@ namespace eSocialeEmpregador.Servicos
                     return response;
 
                 //Tratativa de precisão das casas decimais.
-                string temp = response.ReajusteSalarioTrabalhador.ValorSalarioAntesAlteracao.ToString();
-                if (temp.EndsWith(".0") || temp.EndsWith(",0"))
+                string textoSalario = response.ReajusteSalarioTrabalhador.ValorSalarioAntesAlteracao.ToString();
+                if (textoSalario.EndsWith(".0") || textoSalario.EndsWith(",0"))
                 {
-                    temp += "0";
+                    textoSalario += "0";
                 }  
-                response.ReajusteSalarioTrabalhador.ValorSalarioAntesAlteracao =  decimal.Parse(temp);
+                response.ReajusteSalarioTrabalhador.ValorSalarioAntesAlteracao =  decimal.Parse(textoSalario);
 
                 return response;
             }
@@ -1069,7 +1070,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new AlterarSalarioResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1117,7 +1118,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new AlterarSalarioResult
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1166,7 +1167,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new ReabrirFolhaResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1213,7 +1214,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new ListarTrabalhadorResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1263,7 +1264,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new InformacoesPeriodoAquisitivoResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1323,7 +1324,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new ModelResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1372,7 +1373,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new ReciboFeriasResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1422,7 +1423,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new ModelResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1471,7 +1472,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new ReciboFeriasResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1519,7 +1520,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new ReciboFeriasResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1567,7 +1568,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new ModelResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
@@ -1619,7 +1620,7 @@ namespace eSocialeEmpregador.Servicos
             {
                 return new TokenWebviewResult()
                 {
-                    Codigo = (int)TratarLogarExcecao(ex)
+                    Codigo = TratarLogarExcecao(ex)
                 };
             }
         }
