@@ -1,5 +1,6 @@
 using ESocial.Web.Servicos.Entidades.Ferias;
 using ESocial.Web.Servicos.Entidades.Result;
+using eSocialEmpregador.Constantes;
 using eSocialEmpregador.DadosLocais;
 using eSocialEmpregador.Dependencias;
 using eSocialEmpregador.Enums;
@@ -151,24 +152,24 @@ namespace eSocialEmpregador.ViewModels
         { get => new DelegateCommand(async () => await Launcher.OpenAsync(new Uri(string.IsNullOrEmpty(MensagemRetornoUrlLink2) ? "https://www.gov.br/esocial/pt-br/acesso-ao-sistema/acesso-ao-esocial-por-meio-do-gov.br" : MensagemRetornoUrlLink2))); }
 
         public DelegateCommand FecharAlertCommand
-            => new DelegateCommand(FecharAletrAsync);
+            => new DelegateCommand(FecharAlert);
 
         /// <summary>
         /// Hides both the alert and the second link but keeps the parsed texts and URLs.
         /// </summary>
-        private void FecharAletrAsync()
+        private void FecharAlert()
         {
             IsVisibleAlert = false;
             IsVisibleSegundoLink = false;
         }
 
         public DelegateCommand FecharAlertGovCommand
-            => new DelegateCommand(async () => await FecharAletrGovAsync());
+            => new DelegateCommand(async () => await FecharAlertGovAsync());
 
         /// <summary>
         /// Same as closing the alert, followed by going back one page.
         /// </summary>
-        private async Task FecharAletrGovAsync()
+        private async Task FecharAlertGovAsync()
         {
             IsVisibleAlert = false;
             IsVisibleSegundoLink = false;
@@ -191,7 +192,7 @@ namespace eSocialEmpregador.ViewModels
             {
                 // A token sent back with the reply is saved before anything else, so later calls
                 // use the renewed token.
-                if (entidadeRetorno.Codigo.Equals(1))
+                if (entidadeRetorno.Codigo.Equals(StatusRetornoServico.CHAMADA_OK))
                 {
                     if (entidadeRetorno.Token != null)
                         _dadosSessao.SalvarTokenAutenticacaoCorrente(entidadeRetorno.Token);
@@ -248,13 +249,13 @@ namespace eSocialEmpregador.ViewModels
 
                     return true;
                 }
-                else if (entidadeRetorno.Codigo.Equals(-1))
+                else if (entidadeRetorno.Codigo.Equals(StatusRetornoServico.ERRO_NEGOCIO))
                 {
                     if (entidadeRetorno.Token != null)
                         _dadosSessao.SalvarTokenAutenticacaoCorrente(entidadeRetorno.Token);
 
                     // With SubCodigo 1, code -1 counts as success and no message is shown.
-                    if (entidadeRetorno.SubCodigo.Equals(1)) return true;
+                    if (entidadeRetorno.SubCodigo.Equals(StatusRetornoServico.SUB_CODIGO_MSG_INFORMATIVA)) return true;
 
                     if (!string.IsNullOrEmpty(entidadeRetorno.Mensagem) && entidadeRetorno.Mensagem.Contains("<a2"))
                     {
@@ -293,7 +294,7 @@ namespace eSocialEmpregador.ViewModels
 
                     return false;
                 }
-                else if (entidadeRetorno.Codigo.Equals(2))
+                else if (entidadeRetorno.Codigo.Equals(StatusRetornoServico.SESSAO_EXPIRADA))
                 {
                     // The user is told first, then the session is cleared. The leading slashes
                     // make Prism navigate absolutely, replacing the page stack so Back cannot
@@ -303,13 +304,13 @@ namespace eSocialEmpregador.ViewModels
                     await _navigationService.NavigateAsync("eSocialEmpregador:///TelaLogin");
                     return false;
                 }
-                else if (entidadeRetorno.Codigo.Equals(9999))
+                else if (entidadeRetorno.Codigo.Equals(StatusRetornoServico.NENHUMA_INFORMACAO_ENCONTRADA))
                 {
                     DependencyService.Get<IAnalyticsService>().LogErro($"ERRO GERAL API eSocial - 404 HttpStatusCode.NotFound - Código: { entidadeRetorno.Codigo} - Mensagem: {entidadeRetorno.Mensagem} TICKET: {entidadeRetorno.Ticket}");
                     await _pageDialogService.DisplayAlertAsync("eSocial Doméstico", "Não foi possível obter informações no servidor.", "OK");
                     return false;
                 }
-                else if (entidadeRetorno.Codigo.Equals(99))
+                else if (entidadeRetorno.Codigo.Equals(StatusRetornoServico.ERRO_GERAL))
                 {
                     // With a token, the token is saved. Without one, the session ends and login
                     // opens. In both cases the error is then logged and the generic error dialog
@@ -488,7 +489,7 @@ namespace eSocialEmpregador.ViewModels
             if (entidadeRetorno?.Token != null)
                 _dadosSessao.SalvarTokenAutenticacaoCorrente(entidadeRetorno.Token);
 
-            if (entidadeRetorno == null || !entidadeRetorno.Codigo.Equals(1))
+            if (entidadeRetorno == null || !entidadeRetorno.Codigo.Equals(StatusRetornoServico.CHAMADA_OK))
             {
                 DependencyService.Get<IAnalyticsService>().LogErro("Erro ao cadastrar o token do dispositivo - não impede o login");
                 return true;
