@@ -1,4 +1,5 @@
 using eSocialEmpregador.Command;
+using eSocialEmpregador.Constantes;
 using eSocialEmpregador.DadosLocais;
 using eSocialEmpregador.Entidades;
 using eSocialEmpregador.Servicos;
@@ -91,23 +92,23 @@ namespace eSocialEmpregador.ViewModels
 
             // Tipo selects the action: 1 navigates inside the app, 2 opens Url in the browser, 3
             // runs logout.
-            this.ListaMenuItem.Add(new ItemMenu { Titulo = "INÍCIO-FOLHA ATUAL", Icone = "\uf015", Tipo = 1, NavigationPage = $"{NavigationPages.ESocialNavigationPage}/{NavigationPages.TelaFolhaInicial}" });
-            this.ListaMenuItem.Add(new ItemMenu { Titulo = "FOLHAS-MESES ANTERIORES", Icone = "\uf272", Tipo = 1, NavigationPage = $"{NavigationPages.ESocialNavigationPage}/{NavigationPages.TelaFolhaMesesAnteriores}" });
+            this.ListaMenuItem.Add(new ItemMenu { Titulo = "INÍCIO-FOLHA ATUAL", Icone = "\uf015", Tipo = ConstantesSistema.MENU_TIPO_TELA, NavigationPage = $"{NavigationPages.ESocialNavigationPage}/{NavigationPages.TelaFolhaInicial}" });
+            this.ListaMenuItem.Add(new ItemMenu { Titulo = "FOLHAS-MESES ANTERIORES", Icone = "\uf272", Tipo = ConstantesSistema.MENU_TIPO_TELA, NavigationPage = $"{NavigationPages.ESocialNavigationPage}/{NavigationPages.TelaFolhaMesesAnteriores}" });
             // Both employee items share the generic web view page; the title text below picks
             // which URL alias it is given.
-            this.ListaMenuItem.Add(new ItemMenu { Titulo = "ADMITIR EMPREGADO", Icone = "\uf2C1", Tipo = 1, NavigationPage = $"{NavigationPages.ESocialNavigationPage}/{NavigationPages.TelaWebViewGenerica}" });
-            this.ListaMenuItem.Add(new ItemMenu { Titulo = "GESTÃO DOS EMPREGADOS", Icone = "\uf0c0", Tipo = 1, NavigationPage = $"{NavigationPages.ESocialNavigationPage}/{NavigationPages.TelaWebViewGenerica}" });
-            this.ListaMenuItem.Add(new ItemMenu { Titulo = "REAJUSTAR SALÁRIO", Icone = "\uf155", Tipo = 1, NavigationPage = $"{NavigationPages.ESocialNavigationPage}/{NavigationPages.TelaReajustarSalario}" });
-            this.ListaMenuItem.Add(new ItemMenu { Titulo = "FÉRIAS", Icone = "\uf5ca", Tipo = 1, NavigationPage = $"{NavigationPages.ESocialNavigationPage}/{NavigationPages.TelaFeriasInicial}" });
+            this.ListaMenuItem.Add(new ItemMenu { Titulo = "ADMITIR EMPREGADO", Icone = "\uf2C1", Tipo = ConstantesSistema.MENU_TIPO_TELA, NavigationPage = $"{NavigationPages.ESocialNavigationPage}/{NavigationPages.TelaWebViewGenerica}" });
+            this.ListaMenuItem.Add(new ItemMenu { Titulo = "GESTÃO DOS EMPREGADOS", Icone = "\uf0c0", Tipo = ConstantesSistema.MENU_TIPO_TELA, NavigationPage = $"{NavigationPages.ESocialNavigationPage}/{NavigationPages.TelaWebViewGenerica}" });
+            this.ListaMenuItem.Add(new ItemMenu { Titulo = "REAJUSTAR SALÁRIO", Icone = "\uf155", Tipo = ConstantesSistema.MENU_TIPO_TELA, NavigationPage = $"{NavigationPages.ESocialNavigationPage}/{NavigationPages.TelaReajustarSalario}" });
+            this.ListaMenuItem.Add(new ItemMenu { Titulo = "FÉRIAS", Icone = "\uf5ca", Tipo = ConstantesSistema.MENU_TIPO_TELA, NavigationPage = $"{NavigationPages.ESocialNavigationPage}/{NavigationPages.TelaFeriasInicial}" });
 
-            this.ListaMenuItem.Add(new ItemMenu { Titulo = "INFORME DE RENDIMENTOS", Icone = "\uf0d6", Tipo = 1, NavigationPage = $"{NavigationPages.ESocialNavigationPage}/{NavigationPages.TelaInformeRendimentos}" });
+            this.ListaMenuItem.Add(new ItemMenu { Titulo = "INFORME DE RENDIMENTOS", Icone = "\uf0d6", Tipo = ConstantesSistema.MENU_TIPO_TELA, NavigationPage = $"{NavigationPages.ESocialNavigationPage}/{NavigationPages.TelaInformeRendimentos}" });
          
-            this.ListaMenuItem.Add(new ItemMenu { Titulo = "PERGUNTAS FREQUENTES", Tipo = 2, Icone = "\uf059", Url = $"{AppSettings.URL_SITE_ESOCIAL_BASE}{AppSettings.URL_SERVICOS_PERGUNTAS_FREQUENTES}" });
-            this.ListaMenuItem.Add(new ItemMenu { Titulo = "ACESSO AO MANUAL", Tipo = 2, Icone = "\uf02d", Url = $"{AppSettings.URL_SITE_ESOCIAL_BASE}{AppSettings.URL_SERVICOS_MANUAL}" });
-            this.ListaMenuItem.Add(new ItemMenu { Titulo = "SOBRE", Tipo = 1, Icone = "\uf05a", NavigationPage = $"{NavigationPages.ESocialNavigationPage}/{NavigationPages.TelaSobre}" });
+            this.ListaMenuItem.Add(new ItemMenu { Titulo = "PERGUNTAS FREQUENTES", Tipo = ConstantesSistema.MENU_TIPO_URL, Icone = "\uf059", Url = $"{AppSettings.URL_SITE_ESOCIAL_BASE}{AppSettings.URL_SERVICOS_PERGUNTAS_FREQUENTES}" });
+            this.ListaMenuItem.Add(new ItemMenu { Titulo = "ACESSO AO MANUAL", Tipo = ConstantesSistema.MENU_TIPO_URL, Icone = "\uf02d", Url = $"{AppSettings.URL_SITE_ESOCIAL_BASE}{AppSettings.URL_SERVICOS_MANUAL}" });
+            this.ListaMenuItem.Add(new ItemMenu { Titulo = "SOBRE", Tipo = ConstantesSistema.MENU_TIPO_TELA, Icone = "\uf05a", NavigationPage = $"{NavigationPages.ESocialNavigationPage}/{NavigationPages.TelaSobre}" });
             // Absolute root path so logout replaces the whole navigation stack with the login
             // screen.
-            this.ListaMenuItem.Add(new ItemMenu { Titulo = "SAIR", Tipo = 3, Icone = "\uf52b", NavigationPage = $"{NavigationPages.RaizAplicativo}/{NavigationPages.TelaLogin}" });
+            this.ListaMenuItem.Add(new ItemMenu { Titulo = "SAIR", Tipo = ConstantesSistema.MENU_TIPO_LOGOUT, Icone = "\uf52b", NavigationPage = $"{NavigationPages.RaizAplicativo}/{NavigationPages.TelaLogin}" });
         }
 
         private async System.Threading.Tasks.Task ExecuteSelecaoItemMenuAsync(object menuItemSelecionado)
@@ -116,7 +117,7 @@ namespace eSocialEmpregador.ViewModels
             var menuItem = menuItemSelecionado as ItemMenu;
             NavigationParameters parametros = new NavigationParameters();
 
-            if (menuItem.Tipo == 1)
+            if (menuItem.Tipo == ConstantesSistema.MENU_TIPO_TELA)
             {
                 // Matching is on the exact display text, so renaming these titles silently drops
                 // the web view parameters.
@@ -138,11 +139,11 @@ namespace eSocialEmpregador.ViewModels
                 else  
                     await _navigationService.NavigateAsync(menuItem.NavigationPage);
             }
-            else if (menuItem.Tipo == 3)
+            else if (menuItem.Tipo == ConstantesSistema.MENU_TIPO_LOGOUT)
             {
                 await TrataLogout(menuItem);
             }
-            else if (menuItem.Tipo == 2)
+            else if (menuItem.Tipo == ConstantesSistema.MENU_TIPO_URL)
             {
                 await CrossShare.Current.OpenBrowser(menuItem.Url, null);
             }
@@ -165,7 +166,7 @@ namespace eSocialEmpregador.ViewModels
 
                     // Opens the logout page in the system browser and waits for the redirect to
                     // the app scheme; the result itself is unused.
-                    var authResult = await WebAuthenticator.AuthenticateAsync(authUrl, callbackUrl);
+                    await WebAuthenticator.AuthenticateAsync(authUrl, callbackUrl);
                 }
                 catch (Exception ex)
                 {
