@@ -3,6 +3,7 @@ using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
 using eSocialEmpregador.Command;
+using eSocialEmpregador.Constantes;
 using eSocialEmpregador.DadosLocais;
 using eSocialEmpregador.Entidades;
 using eSocialEmpregador.Servicos;
@@ -575,29 +576,29 @@ namespace eSocialEmpregador.ViewModels
         /// validos sejam salvos na lista de alterações
         /// </summary>
         /// <param name="campo"> Campo a verificar</param>
-        /// <param name="nome_rubrica">Rubrica a ser alterada</param>
+        /// <param name="codigoRubrica">Rubrica a ser alterada</param>
         /// <param name="listaRubricas">Lista de Rubricas</param>
-        private void AtualizarValorRubrica(string campo, string nome_rubrica, List<RemuneracaoRubrica> listaRubricas)
+        private void AtualizarValorRubrica(string campo, string codigoRubrica, List<RemuneracaoRubrica> listaRubricas)
         {
             Dictionary<string, string> eventAttributes = new Dictionary<string, string>();
 
             // Sent for every non-empty field on each save, whether or not the value changed.
             eventAttributes.Add("dataOperacao", DateTime.Now.ToString());
-            eventAttributes.Add("nome_rubrica", nome_rubrica);
+            eventAttributes.Add("nome_rubrica", codigoRubrica);
             DependencyService.Get<IAnalyticsService>().SendEvent("AtualizarValorRubrica", eventAttributes);
             
             // Currency text as formatted by FormataNumeroComMoeda, for example "R$ 1.500,00", is
             // converted back to a decimal here.
             decimal valorCampo = campo.ConverteValorMonetarioParaDecimal();
 
-            listaRubricasFiltrada = listaRubricas.Where(rub => rub.Rubrica.CodigoSped == nome_rubrica).ToList();
+            listaRubricasFiltrada = listaRubricas.Where(rub => rub.Rubrica.CodigoSped == codigoRubrica).ToList();
             if (listaRubricasFiltrada.Count > 0)
             {
                 decimal valorLista = listaRubricasFiltrada.First().Valor;
                 RemuneracaoRubrica remRub = new RemuneracaoRubrica();
                 // A new RubricaWeb with only CodigoSped set is sent in place of the loaded one.
                 // Valor and ValorTotal are kept equal in both branches.
-                RubricaWeb rub = new RubricaWeb() { CodigoSped = nome_rubrica };
+                RubricaWeb rub = new RubricaWeb() { CodigoSped = codigoRubrica };
                 remRub.Rubrica = rub;
                 remRub.Valor = valorLista;
                 rub.ValorTotal = valorLista;
@@ -619,7 +620,7 @@ namespace eSocialEmpregador.ViewModels
                 if (valorCampo > 0)
                 {
                     RemuneracaoRubrica remRub = new RemuneracaoRubrica();
-                    RubricaWeb rub = new RubricaWeb() { CodigoSped = nome_rubrica };
+                    RubricaWeb rub = new RubricaWeb() { CodigoSped = codigoRubrica };
                     remRub.Rubrica = rub;
                     remRub.Valor = valorCampo;
                     rub.ValorTotal = valorCampo;
@@ -730,7 +731,7 @@ namespace eSocialEmpregador.ViewModels
                 var valor = campo.ConverteValorMonetarioParaDecimal();
                 // Only exactly 0.01 is rejected. Values like 0.02 or 0.00 pass, and an empty field
                 // always passes.
-                if(valor == 0.01m)
+                if(valor == ConstantesSistema.VALOR_NAO_AUTORIZADO_EDICAO_RUBRICA_AMBIENTE_NACIONAL)
                 {
                     string textoMensagem = string.Format("O valor R$ 0,01 não é um valor válido para o campo {0}. Digite outro valor para prosseguir com a edição da folha.", nomeRubrica);
 
