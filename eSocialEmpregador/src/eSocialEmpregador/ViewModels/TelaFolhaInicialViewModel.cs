@@ -47,10 +47,10 @@ namespace eSocialEmpregador.ViewModels
             IsBusy = true;
             try
             {
-                var trabalhador = await _servicosEsocial.ObterFolhaAsync();
+                var folhaPagamento = await _servicosEsocial.ObterFolhaAsync();
                 // The reset sits after the try/catch and not in a finally, so an early return
                 // clears IsBusy itself.
-                if (!await RetornoServicoOK(trabalhador, nameof(OnNavigatedTo)))
+                if (!await RetornoServicoOK(folhaPagamento, nameof(OnNavigatedTo)))
                 {
                     IsBusy = false;
                     return;
@@ -58,11 +58,11 @@ namespace eSocialEmpregador.ViewModels
 
                 // Stored before navigating, because the target pages take the current payroll from
                 // the session rather than from navigation parameters.
-                _dadosSessao.SalvarFolhaCorrente(trabalhador);
+                _dadosSessao.SalvarFolhaCorrente(folhaPagamento);
 
                 // A December period opens an extra selection screen first; any other month goes
                 // straight to the payroll.
-                if (trabalhador != null && trabalhador.FiltroCompetencias.DataCompetencia.Month == 12)
+                if (folhaPagamento != null && folhaPagamento.FiltroCompetencias.DataCompetencia.Month == 12)
                 {
                     await _navigationService.NavigateAsync("eSocialEmpregador:///MenuPage/ESocialNavigationPage/TelaSelecionarFolhaDezembro");
                 }
