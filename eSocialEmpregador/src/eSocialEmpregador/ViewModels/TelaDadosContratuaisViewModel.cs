@@ -133,10 +133,10 @@ namespace eSocialEmpregador.ViewModels
 
             // DataAlteracao has passed UtilData.IsDate, but this parse needs exactly dd/MM/yyyy,
             // e.g. "05/03/2024"; any other shape throws here, outside the try block.
-            DateTime dataCompetencia = DateTime.ParseExact(DataAlteracao, "dd/MM/yyyy", CultureInfo.CreateSpecificCulture("pt-BR"));
+            DateTime dataAlteracao = DateTime.ParseExact(DataAlteracao, "dd/MM/yyyy", CultureInfo.CreateSpecificCulture("pt-BR"));
             
             string mensagem = string.Format("O Salário de {0} passará a ser de {1} por mês a partir de {2}. Confirma a alteração?", 
-                            nomeEmpregado, SalarioValor, dataCompetencia.ToString("dd/MM/yyyy"));
+                            nomeEmpregado, SalarioValor, dataAlteracao.ToString("dd/MM/yyyy"));
             // The busy state is set only after this answer, so no spinner covers the confirmation
             // dialog.
             var resposta = await _pageDialogService.DisplayAlertAsync("eSocial Doméstico", mensagem, "Sim", "Não");
@@ -149,7 +149,7 @@ namespace eSocialEmpregador.ViewModels
                 // declining leaves the screen without saving.
                 if (resposta == true)
                 {
-                    _reajuste.DataAlteracao = dataCompetencia;
+                    _reajuste.DataAlteracao = dataAlteracao;
                     _reajuste.IdContrato = idContratoSelecionado;
                     // The value is parsed again from SalarioValor rather than reusing
                     // valorSalario; both use the same converter, so they match.
