@@ -7,6 +7,7 @@ using Xamarin.Forms;
 using Prism.Navigation;
 using Prism.Services;
 using eSocialEmpregador.Command;
+using eSocialEmpregador.Constantes;
 using eSocialEmpregador.Entidades;
 using eSocialEmpregador.DadosLocais;
 using eSocialEmpregador.Servicos;
@@ -233,18 +234,18 @@ namespace eSocialEmpregador.ViewModels
 
                 // Items are appended, so every call adds one page below the items already loaded;
                 // callers clear the list first when starting over.
-                foreach (var listaDeFolhas in resultado.ListaCompetencia)
+                foreach (var folha in resultado.ListaCompetencia)
                 {
                     folhaMesesAnteriores = new FolhaMesesAnteriores
                     {
-                        Competencia = listaDeFolhas.Competencia,
-                        CompetenciaTexto = listaDeFolhas.CompetenciaTexto,
-                        Situacao = listaDeFolhas.Situacao,
-                        SituacaoRdoc = listaDeFolhas.SituacaoRdoc,
-                        SituacaoTexto = listaDeFolhas.SituacaoTexto,
-                        ValorPago = listaDeFolhas.ValorPago,
-                        ListaDesmembramento = listaDeFolhas.ListaDesmembramento,
-                        Rdocs = listaDeFolhas.Rdocs,
+                        Competencia = folha.Competencia,
+                        CompetenciaTexto = folha.CompetenciaTexto,
+                        Situacao = folha.Situacao,
+                        SituacaoRdoc = folha.SituacaoRdoc,
+                        SituacaoTexto = folha.SituacaoTexto,
+                        ValorPago = folha.ValorPago,
+                        ListaDesmembramento = folha.ListaDesmembramento,
+                        Rdocs = folha.Rdocs,
                     };
                     ListaFolhaMesesAnteriores.Add(folhaMesesAnteriores);
                     // On iOS a short pause between inserts gives the list view time to handle each
@@ -293,7 +294,7 @@ namespace eSocialEmpregador.ViewModels
                 }
 
                 //Verifica se é erro parcial unico na folha, para nao habilitar combos de filtro
-                if (folhaRetorno.SubCodigo.Equals(1))
+                if (folhaRetorno.SubCodigo.Equals(StatusRetornoServico.SUB_CODIGO_MSG_INFORMATIVA))
                 {
                     folhaRetorno.FiltroCompetencias.Competencia = folha.Competencia;
                     folhaRetorno.FiltroCompetencias.SituacaoFolha = EnumSituacaoFolha.Todas;
