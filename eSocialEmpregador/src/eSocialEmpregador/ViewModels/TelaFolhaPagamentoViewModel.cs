@@ -18,6 +18,7 @@ using ESocial.Web.Servicos.Entidades;
 using ESocial.Web.Servicos.Entidades.Result;
 using System.Reflection;
 using eSocialEmpregador.Enums;
+using eSocialEmpregador.Constantes;
 using Plugin.StoreReview;
 using eSocialEmpregador.Command;
 
@@ -230,7 +231,7 @@ namespace eSocialEmpregador.ViewModels
             // SubCodigo 1 means the month has no payroll data. The list is emptied and the
             // service's message is shown instead. The year and month come from the yyyyMM value,
             // because the formatted fields on the payroll are not used here.
-            if (folhaPagamento.SubCodigo.Equals(1))
+            if (folhaPagamento.SubCodigo.Equals(StatusRetornoServico.SUB_CODIGO_MSG_INFORMATIVA))
             {
                 ListaTrabalhadoresFolha.Clear();
                 Exibir_Msg_Informativa = true;
@@ -289,13 +290,13 @@ namespace eSocialEmpregador.ViewModels
                 // is above zero.
                 if (folhaPagamento.FiltroCompetencias.TrabalhadoresDesligados != null)
                 {
-                    foreach (var desligados in folhaPagamento.FiltroCompetencias.TrabalhadoresDesligados)
+                    foreach (var desligado in folhaPagamento.FiltroCompetencias.TrabalhadoresDesligados)
                     {
                         empregadoFolha = new EmpregadoFolha();
-                        empregadoFolha.Nome = desligados.Nome;
+                        empregadoFolha.Nome = desligado.Nome;
                         empregadoFolha.SituacaoTrabalhador = EnumSituacaoTrabalhador.Desligado;
-                        empregadoFolha.ValorLiquidoFormatado = UtilFormatacao.FormataNumeroComMoeda(desligados.SalarioFinal);
-                        totalRescisao += desligados.SalarioFinal;
+                        empregadoFolha.ValorLiquidoFormatado = UtilFormatacao.FormataNumeroComMoeda(desligado.SalarioFinal);
+                        totalRescisao += desligado.SalarioFinal;
                         empregadoFolha.ExibirBotaoRecibo = false;
                         ListaTrabalhadoresFolha.Add(empregadoFolha);
                     }
@@ -385,7 +386,7 @@ namespace eSocialEmpregador.ViewModels
 
                 // A SubCodigo 1 answer may come with no month filled in. The requested month is
                 // stamped on it so the screen header and later navigation start from that month.
-                if (folhaPagamentoAUX.SubCodigo.Equals(1))
+                if (folhaPagamentoAUX.SubCodigo.Equals(StatusRetornoServico.SUB_CODIGO_MSG_INFORMATIVA))
                 {
                     folhaPagamentoAUX.FiltroCompetencias.Competencia = competencia;
                 }
@@ -554,7 +555,7 @@ namespace eSocialEmpregador.ViewModels
             try
             {
 
-                bool podeEcerrar = true;
+                bool podeEncerrar = true;
 
                 // Every active worker needs at least one pay receipt and at least one item with a
                 // value above zero across all their receipts; otherwise closing is blocked. A
@@ -567,20 +568,20 @@ namespace eSocialEmpregador.ViewModels
                     if (trab.SituacaoTrabalhador == EnumSituacaoTrabalhador.Ativo)
                     {
                         if ((trab.RemuneracaoWeb?.RecibosPagamento.Count ?? 0) == 0)
-                            podeEcerrar = false;
+                            podeEncerrar = false;
 
                         foreach (ReciboPagamento recibo in trab.RemuneracaoWeb?.RecibosPagamento ?? Enumerable.Empty<ReciboPagamento>())
                             rubricaMaiorQueZero += recibo.Rubricas.Where(r => r.Valor > 0).Count();
 
                         if (rubricaMaiorQueZero == 0)
                         {
-                            podeEcerrar = false;
+                            podeEncerrar = false;
                         }
 
                     }
                 }
 
-                if (!podeEcerrar)
+                if (!podeEncerrar)
                 {
                     await _pageDialogService.DisplayAlertAsync("eSocial Doméstico", "Existem trabalhadores ativos sem informação de remuneração. Antes de encerrar a folha você precisa informar a remuneração de todos os trabalhadores ativos!", "OK");
                     return;
@@ -667,7 +668,7 @@ namespace eSocialEmpregador.ViewModels
                             return;
                         }
 
-                        if (fechamentoFolha.SubCodigo.Equals(1))
+                        if (fechamentoFolha.SubCodigo.Equals(StatusRetornoServico.SUB_CODIGO_MSG_INFORMATIVA))
                         {
                             await _pageDialogService.DisplayAlertAsync("eSocial Doméstico", fechamentoFolha.Mensagem, "OK");
                         }
