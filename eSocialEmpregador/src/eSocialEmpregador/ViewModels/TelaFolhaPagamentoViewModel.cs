@@ -513,8 +513,6 @@ namespace eSocialEmpregador.ViewModels
                     ILocalFileProvider dependency = DependencyService.Get<ILocalFileProvider>();
                     string caminho = dependency.SaveFileToDisk(byteArray, nomeArquivo);
 
-                    var temp = Convert.ToBase64String(byteArray);
-
                     // The PDF viewer page takes the file path from the session, so it must be
                     // saved before navigating.
                     _dadosSessao.SalvarCaminhoPDF(caminho);
