@@ -257,10 +257,10 @@ namespace eSocialEmpregador.ViewModels
 		public override async void OnNavigatedTo(INavigationParameters parameters)
 		{
 
-			if (parameters != null && parameters.ContainsKey("DeepLinkToken"))
+			if (parameters != null && parameters.ContainsKey(ConstantesSistema.PARAM_DEEP_LINK_TOKEN))
 			{
 			
-				var token = parameters["DeepLinkToken"].ToString();
+				var token = parameters[ConstantesSistema.PARAM_DEEP_LINK_TOKEN].ToString();
 				await LoginGovBrDeepLinkAsync(token);
 			}
 		}
