@@ -27,8 +27,8 @@ namespace eSocialEmpregador.Entidades
       {
          get
          {
-            TimeSpan timeRestante = this.DataFim.Subtract(this.DataInicio);
-            int dias = timeRestante.Days + 1;
+            TimeSpan duracao = this.DataFim.Subtract(this.DataInicio);
+            int dias = duracao.Days + 1;
             return dias;
          }
       }

@@ -18,7 +18,7 @@ namespace eSocialEmpregador.Views
         /// Holds no reference here; the view model is attached by Prism's ViewModelLocator
         /// autowiring, so bindings resolve against that instance, not this field.
         /// </summary>
-        TelaListaProgramacoesFeriasViewModel telaListaProgramacoesFeriasVieModel;
+        TelaListaProgramacoesFeriasViewModel telaListaProgramacoesFeriasViewModel;
         private TelaListaProgramacoesFerias TelaListaProgramacoesFeriasPage;
         private Label lblMesFolha;
         private Label lblProgramarFerias;
